@@ -106,7 +106,7 @@ public class MotionClip : MonoBehaviour
     public void LoopMotionClip()
     {
         //如果工厂状态切换到CrushBlock
-        if (GameController._instance._mapRoot.MfactoryFlowState == FactoryFlowState.CrushBlock)
+        if (GameController._instance._mapRoot.MfactoryFlowState == MapRoot.FactoryFlowState.CrushBlock)
         {
             GameController._instance._mapRoot.ReStartGameLoop();
             return;

@@ -6,7 +6,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using DG.Tweening;
 using CommonWorkFlow.UIBase;
-using ComLanguageTransUtils;
 public class UIMainFactory : BaseView {
     private float _maxRectRightOut = 1110f;
     private HCTweenRectTranPosition _rectSetting, _rectShop, _rectBoost, _rectUpgrades, _rectVehicle;
@@ -322,7 +321,7 @@ public class UIMainFactory : BaseView {
 
         #endregion
 
-        if (_mapRoot.MfactoryFlowState!=BoosterType.null_) {
+        if (_mapRoot.MfactoryFlowState!=MapRoot.FactoryFlowState.NormalFlow) {
             AlarmTips.color = alarmColor;
         }
         else {

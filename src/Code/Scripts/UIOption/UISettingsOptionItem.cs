@@ -1,10 +1,8 @@
 using System;
 using CommonWorkFlow;
-using SQLite4Unity3d;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using UnityEngine.Playables;
 
 public class UISettingsOptionItem : UIOptionItem
 {

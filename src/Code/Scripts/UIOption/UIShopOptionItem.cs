@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using CommonWorkFlow;
-using SQLite4Unity3d;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

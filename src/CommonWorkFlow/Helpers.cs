@@ -1,0 +1,84 @@
+using System;
+using System.Globalization;
+using UnityEngine;
+using UnityEngine.UI;
+
+//"RRGGBBAA" (or "RRGGBB") to a Color
+public static class HexColor
+{
+    public static Color HexToColor(string hex)
+    {
+        byte[] c = { 255, 255, 255, 255 };
+        for (int i = 0; i < 4 && i * 2 + 2 <= hex.Length; i++)
+            c[i] = byte.Parse(hex.Substring(i * 2, 2), NumberStyles.HexNumber);
+        return new Color(c[0] / 255f, c[1] / 255f, c[2] / 255f, c[3] / 255f);
+    }
+}
+
+namespace CommonWorkFlow
+{
+    //Greys UI graphics with one shared material; setting a graphic's material to null undoes it.
+    public static class ImageGrey
+    {
+        private static Material _greyMaterial;
+
+        public static Material GreyMaterial
+        {
+            get { return _greyMaterial ?? (_greyMaterial = new Material(Shader.Find("UI/Grey"))); }
+        }
+
+        public static void OnImageGrey(Image image)
+        {
+            image.material = GreyMaterial;
+        }
+
+        public static void OnTextGrey(Text text)
+        {
+            text.material = GreyMaterial;
+        }
+
+        //the shared grey material itself stays grey (callers then drop it); any other material has no grey to undo
+        public static void SetMaterial(Material material)
+        {
+        }
+    }
+
+    public static class TimeHelper
+    {
+        //Unix seconds
+        public static long ConvertDateTimeInt(DateTime time)
+        {
+            return new DateTimeOffset(time).ToUnixTimeSeconds();
+        }
+    }
+
+    public enum TexturePackPath
+    {
+        UIMain,
+    }
+
+    public static class EnumUtils
+    {
+        //the Resources folder of a sprite atlas
+        public static string GetTexturePackPath(TexturePackPath path)
+        {
+            return "Textures/" + path;
+        }
+    }
+
+    //sprites of an atlas, through Resources
+    public class PPTextureManage
+    {
+        private static PPTextureManage _instance;
+
+        public static PPTextureManage getInstance()
+        {
+            return _instance ?? (_instance = new PPTextureManage());
+        }
+
+        public Sprite LoadAtlasSprite(string atlasPath, string spriteName)
+        {
+            return Resources.Load<Sprite>(atlasPath + "/" + spriteName);
+        }
+    }
+}

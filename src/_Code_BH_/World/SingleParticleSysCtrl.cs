@@ -1,0 +1,34 @@
+using UnityEngine;
+
+/// <summary>
+/// One particle effect of the HUD (the sparkle on the money and gem counters); Play runs it for
+/// its duration (nothing is drawn here).
+/// </summary>
+public class SingleParticleSysCtrl : MonoBehaviour
+{
+    public float duration = 1f;
+
+    public bool isPlaying;
+
+    float _timer;
+
+    public void Play()
+    {
+        isPlaying = true;
+        _timer = duration;
+    }
+
+    void Update()
+    {
+        if (!isPlaying)
+        {
+            return;
+        }
+
+        _timer -= Time.deltaTime;
+        if (_timer <= 0f)
+        {
+            isPlaying = false;
+        }
+    }
+}

@@ -1,0 +1,48 @@
+// Plain stand-in for the ad SDK (rewarded video, interstitial, banner): no network, nothing shown; each call is recorded in ServiceLog.
+using System;
+
+namespace Services
+{
+    public static class Ads
+    {
+        public static bool VideoReady = true;
+        public static bool BannerShowing;
+        public static float BannerHeight = 150;
+        public static int VideosShown, InterstitialsShown, BannersShown;
+
+        // A ready video "plays" at once and grants its reward.
+        public static void ShowRewardedVideo(Action onReward)
+        {
+            if (!VideoReady)
+            {
+                ServiceLog.Record("Ads video not ready");
+                return;
+            }
+            VideosShown++;
+            ServiceLog.Record("Ads video");
+            onReward?.Invoke();
+        }
+
+        public static void ShowInterstitial(Action done)
+        {
+            InterstitialsShown++;
+            ServiceLog.Record("Ads interstitial");
+            done?.Invoke();
+        }
+
+        public static void ShowBanner()
+        {
+            if (BannerShowing) return;
+            BannerShowing = true;
+            BannersShown++;
+            ServiceLog.Record("Ads banner shown");
+        }
+
+        public static void HideBanner()
+        {
+            if (!BannerShowing) return;
+            BannerShowing = false;
+            ServiceLog.Record("Ads banner hidden");
+        }
+    }
+}

@@ -1,0 +1,146 @@
+// Stand-in for Unity's Resources, PlayerPrefs, Application and Debug (no Unity here): prefabs registered by the scene
+// stand-in, blank assets named after their path, text files under the output's Resources/, PlayerPrefs in a JSON file.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
+
+namespace UnityEngine
+{
+    public enum SystemLanguage
+    {
+        Arabic = 1, Chinese = 6, Dutch = 9, English = 10, French = 14, German = 15, Japanese = 22, Korean = 23,
+        Russian = 30, ChineseSimplified = 40, ChineseTraditional = 41
+    }
+
+    public sealed class TextAsset : Object
+    {
+        public TextAsset(string text) { this.text = text; }
+        public string text { get; }
+    }
+
+    public static class Resources
+    {
+        static readonly Dictionary<string, GameObject> s_Prefabs = new Dictionary<string, GameObject>();
+        static readonly Dictionary<(string, Type), Object> s_Blanks = new Dictionary<(string, Type), Object>();
+
+        // Not Unity's: keeps a prefab for Load. It moves under an inactive hidden root, so it never wakes or runs;
+        // components added to it after registering don't wake either (register first, then build it).
+        public static void Register(string path, GameObject prefab)
+        {
+            prefab.transform.SetParent(Engine.PrefabRoot.transform, false);
+            s_Prefabs[path] = prefab;
+        }
+
+        // A registered prefab; a TextAsset from Resources/<path>.json|.txt|.bytes (null when there is no file); else a
+        // blank asset of the type (GameObject, Sprite, AudioClip), named after the path's last part, the same one each time.
+        public static T Load<T>(string path) where T : Object
+        {
+            Type type = typeof(T);
+            if (type == typeof(TextAsset)) return (T)(Object)ReadText(path);
+            if (type == typeof(GameObject) && s_Prefabs.TryGetValue(path, out GameObject prefab) && prefab != null) return (T)(Object)prefab;
+            if (s_Blanks.TryGetValue((path, type), out Object blank) && blank != null) return (T)blank;
+            string name = path.Substring(path.LastIndexOf('/') + 1);
+            if (type == typeof(GameObject))
+            {
+                GameObject go = new GameObject(name);
+                go.transform.SetParent(Engine.PrefabRoot.transform, false);
+                blank = go;
+            }
+            else
+            {
+                blank = (Object)Activator.CreateInstance(type, true);
+                blank.name = name;
+            }
+            return (T)(s_Blanks[(path, type)] = blank);
+        }
+
+        static TextAsset ReadText(string path)
+        {
+            foreach (string ext in new[] { ".json", ".txt", ".bytes" })
+            {
+                string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ext);
+                if (File.Exists(file))
+                    return new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
+            }
+            return null;
+        }
+    }
+
+    // Kept in <Application.persistentDataPath>/PlayerPrefs.json, read on first use (again after the folder changes or
+    // Host.Reset); each Set writes the file.
+    public static class PlayerPrefs
+    {
+        sealed class Store
+        {
+            public Dictionary<string, int> Ints { get; set; } = new Dictionary<string, int>();
+            public Dictionary<string, string> Strings { get; set; } = new Dictionary<string, string>();
+        }
+
+        static Store s_Store;
+        static string s_File;
+
+        static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
+
+        static Store S
+        {
+            get
+            {
+                string file = FilePath;
+                if (s_Store == null || s_File != file)
+                {
+                    s_File = file;
+                    s_Store = File.Exists(file) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(file)) ?? new Store() : new Store();
+                }
+                return s_Store;
+            }
+        }
+
+        internal static void Reload() { s_Store = null; }
+
+        public static int GetInt(string key, int defaultValue = 0) => S.Ints.TryGetValue(key, out int v) ? v : defaultValue;
+        public static string GetString(string key, string defaultValue = "") => S.Strings.TryGetValue(key, out string v) ? v : defaultValue;
+
+        public static void SetInt(string key, int value) { Remove(key); S.Ints[key] = value; Save(); }
+        public static void SetString(string key, string value) { Remove(key); S.Strings[key] = value ?? ""; Save(); }
+        public static void DeleteAll() { s_Store = new Store(); s_File = FilePath; Save(); }
+
+        static void Remove(string key) { S.Ints.Remove(key); S.Strings.Remove(key); }
+
+        public static void Save()
+        {
+            Store s = S;
+            Directory.CreateDirectory(Path.GetDirectoryName(s_File));
+            File.WriteAllText(s_File, JsonSerializer.Serialize(s));
+        }
+    }
+
+    public static class Application
+    {
+        static string s_DataPath;
+
+        // Settable here (tests use their own folder); default: env IDLEFACTORY_DATA, else LocalApplicationData/IdleFactory.
+        public static string persistentDataPath
+        {
+            get
+            {
+                if (s_DataPath != null) return s_DataPath;
+                string env = Environment.GetEnvironmentVariable("IDLEFACTORY_DATA");
+                if (!string.IsNullOrEmpty(env)) return env;
+                string local = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+                return Path.Combine(string.IsNullOrEmpty(local) ? Path.GetTempPath() : local, "IdleFactory");
+            }
+            set { s_DataPath = value; }
+        }
+
+        // No browser here: the address is recorded in Services.ServiceLog.
+        public static void OpenURL(string url) { Services.ServiceLog.Record("OpenURL " + url); }
+    }
+
+    // To stderr.
+    public static class Debug
+    {
+        public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
+        public static void LogException(Exception exception) { Console.Error.WriteLine(exception); }
+    }
+}
