@@ -37,9 +37,9 @@ public static class GameHost
             case "drag":
                 return WithObject(Head(arg), go => Host.Drag(go, Number(Tail(arg))));
             case "tap":
-                GameObject target = FindLive(arg);
+                GameObject target = FindLive(arg, true);
                 if (target == null) return "no live object named " + arg + "\n";
-                Host.Tap(target, FindLive("DropContent"));
+                Host.Tap(target, FindLive("DropContent", false));
                 return "";
             case "text":
                 GameObject textObject = Host.FindPath(arg);
@@ -84,23 +84,24 @@ public static class GameHost
         return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
     }
 
-    static GameObject FindLive(string name)
+    // inWorld: skips the pooled objects parked far off at (1000, 1000, 1000)
+    static GameObject FindLive(string name, bool inWorld)
     {
         foreach (GameObject root in Host.Roots())
         {
-            GameObject found = FindIn(root.transform, name);
+            GameObject found = FindIn(root.transform, name, inWorld);
             if (found != null) return found;
         }
         return null;
     }
 
-    static GameObject FindIn(Transform t, string name)
+    static GameObject FindIn(Transform t, string name, bool inWorld)
     {
         if (!t.gameObject.activeInHierarchy) return null;
-        if (t.name == name) return t.gameObject;
+        if (t.name == name && (!inWorld || t.position.y < 500f)) return t.gameObject;
         for (int i = 0; i < t.childCount; i++)
         {
-            GameObject found = FindIn(t.GetChild(i), name);
+            GameObject found = FindIn(t.GetChild(i), name, inWorld);
             if (found != null) return found;
         }
         return null;

@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// 垃圾回收点: marks the conveyor (GarbageCollect); ProductsBall does the carrying and paying.
-/// </summary>
+// 垃圾回收点: marks the conveyor (GarbageCollect); ProductsBall does the carrying and paying.
 public class BallsCollector : MonoBehaviour
 {
 }

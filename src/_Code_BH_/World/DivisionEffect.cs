@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// 破壳动效: a pooled break effect; initRig shows it at a place, ReinitRig hides it.
-/// </summary>
+// 破壳动效: a pooled break effect; initRig shows it at a place, ReinitRig hides it.
 public class DivisionEffect : MonoBehaviour
 {
     public void initRig(Vector3 pos)

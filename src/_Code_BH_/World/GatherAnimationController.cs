@@ -1,10 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-/// <summary>
-/// The main panel's "CoinAnimation": a few coins (type 0) or gems (type 1) fly from here to the
-/// counter at end, one after another; when the last arrives the counter's effects play.
-/// </summary>
+// The main panel's "CoinAnimation": a few coins (type 0) or gems (type 1) fly from here to the
+// counter at end, one after another; when the last arrives the counter's effects play.
 public class GatherAnimationController : MonoBehaviour
 {
     public int mItemCount = 6;

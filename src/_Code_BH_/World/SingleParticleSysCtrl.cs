@@ -1,9 +1,7 @@
 using UnityEngine;
 
-/// <summary>
-/// One particle effect of the HUD (the sparkle on the money and gem counters); Play runs it for
-/// its duration (nothing is drawn here).
-/// </summary>
+// One particle effect of the HUD (the sparkle on the money and gem counters); Play runs it for
+// its duration (nothing is drawn here).
 public class SingleParticleSysCtrl : MonoBehaviour
 {
     public float duration = 1f;

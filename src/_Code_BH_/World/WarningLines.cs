@@ -1,9 +1,7 @@
 using UnityEngine;
 
-/// <summary>
-/// 警告弹球堵塞部件: two points where MapRoot counts piled products; ShowWarningEffect(i) shows the
-/// warning sign of point i for a while.
-/// </summary>
+// 警告弹球堵塞部件: two points where MapRoot counts piled products; ShowWarningEffect(i) shows the
+// warning sign of point i for a while.
 public class WarningLines : MonoBehaviour
 {
     public float mShowTime = 1.5f;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using CommonWorkFlow;
 using CommonWorkFlow.UIBase;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -1,4 +1,3 @@
-using CommonWorkFlow;
 using CommonWorkFlow.UIBase;
 using UnityEngine;
 using UnityEngine.UI;

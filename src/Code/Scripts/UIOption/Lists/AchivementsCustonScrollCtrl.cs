@@ -7,6 +7,10 @@ public class AchivementsCustonScrollCtrl : BaseController<AchievementOptionData>
     {
         base.Awake();
         CommonFlowEventMonitor._ins.AddDBKeyEventListener("UpdataAchievementsScrollItem", UpdataItems);
+    }
+
+    private void OnEnable()
+    {
         UpdataItems(null, null);
     }
 
