@@ -60,7 +60,7 @@ public static class GameHost
         List<BaseView> stack = PanelManager.instance.Stack;
         foreach (BaseView view in stack) sb.Append(" > ").Append(view.name);
         sb.Append('\n');
-        if (stack.Count > 0) Describe(stack[stack.Count - 1].transform, sb);
+        for (int i = stack.Count - 1; i >= 0; i--) Describe(stack[i].transform, sb);
         GameObject main = Host.FindPath("UIMainFactory");
         if (main != null) Describe(main.transform, sb);
         return sb.ToString();
