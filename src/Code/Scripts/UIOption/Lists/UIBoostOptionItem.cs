@@ -8,7 +8,7 @@ public class UIBoostOptionItem : UIOptionItem
     {
         _CurrentItem = item;
         _lebel.text = item._mlebel;
-        _LebelScend.text = item._mScnedLabel;
+        _LebelScend.text = GameDataUtils.GetUnitLanguageStr(item._mScnedLabel);
         _LebelBtnText.text = item._mlebelBtntext.ToString();
         _icon.sprite = item._msprite;
         if (GameDataUtils._currentDiamond < (float)item._mlebelBtntext)
