@@ -11,9 +11,6 @@ public class GameController : MonoBehaviour
     public MapRoot _mapRoot;
     public LogicScheduler mLogicScheduler;
 
-    //shorter times away give no offline gather
-    public const long MinOfflineSeconds = 60;
-
     private bool _hasSave;
     private float _secondTimer;
 
@@ -39,7 +36,8 @@ public class GameController : MonoBehaviour
         {
             _mapRoot.ReduceAllBuffTime();
             BigInteger income = caculateUnLuckType();
-            if (GameDataUtils.timeD_value >= MinOfflineSeconds && income > 0 && !GameDataUtils.IsinGuidance)
+            //any time away, as ReduceAllBuffTime counts it
+            if (GameDataUtils.timeD_value > 0 && income > 0 && !GameDataUtils.IsinGuidance)
                 OpenUIGather(income * GameDataUtils.timeD_value, false);
         }
     }
