@@ -152,6 +152,9 @@ public static class SceneStandIn
 
         t.Find("UITop/TopPanle/GemCount/Panel_Count/ICON_Gem/Effect").gameObject.AddComponent<SingleParticleSysCtrl>();
         t.Find("UITop/TopPanle/Text_CurrentMoney/Effect").gameObject.AddComponent<SingleParticleSysCtrl>();
+        // shown only while the battery buff lasts / an achievement can be gathered (the HUD swaps them)
+        t.Find("Battery/Window2").gameObject.SetActive(false);
+        t.Find("Achievements/Window/status1").gameObject.SetActive(false);
     }
 
     // UIBattery's three diamonds (8, 10 and 20 at 1, 4 and 7 hours) are inspector fields.
