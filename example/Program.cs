@@ -60,6 +60,8 @@ public static class GameHost
         List<BaseView> stack = PanelManager.instance.Stack;
         foreach (BaseView view in stack) sb.Append(" > ").Append(view.name);
         sb.Append('\n');
+        // the speed-up (and the Lubricant and Firepower buffs) run the game faster
+        if (Time.timeScale != 1f) sb.Append("time x").Append(Time.timeScale.ToString("0.0", CultureInfo.InvariantCulture)).Append('\n');
         for (int i = stack.Count - 1; i >= 0; i--) Describe(stack[i].transform, sb);
         GameObject main = Host.FindPath("UIMainFactory");
         if (main != null) Describe(main.transform, sb);

@@ -703,7 +703,7 @@ public class MapRoot : MonoBehaviour
         }
 
         GameController._instance.mLogicScheduler.UnSchedule("WaitForOneSecond");
-        if (!tempOption.isMAX && !JudgeBallPrice(indexItemID) && vedioTimer==0)
+        if (!GameDataUtils._PartsOptionData[indexItemID].isMAX && !JudgeBallPrice(indexItemID) && vedioTimer==0)
         {
             
             
