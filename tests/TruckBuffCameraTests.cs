@@ -32,6 +32,7 @@ public class TruckBuffCameraTests : GameTest
         Arrive();
         Assert.True(Map.isGainTruck);
         Assert.Equal("ARRIVED", Text("UITruckPanel/Panel/TimeText"));
+        Assert.Equal("<color=#06F338>ARRIVED</color>", Text(Truck));
         Run("click UITruckPanel/Panel/Button_Claim", "wait 1");
         Assert.Equal(diamonds + 10, GameDataUtils._currentDiamond);
         Assert.Equal(carLevel + 3, GameDataUtils._ballOptionData[0]._mPromotionLevel);

@@ -1354,6 +1354,7 @@ public class MapRoot : MonoBehaviour
         if (tempBuff.duration <= 0)
         {
             truckDuration = "00:00:00";
+            GameDataUtils._AllBuffsList[4] = tempBuff;
             if (GameDataUtils._AllBuffsList[4].mlevel>0)
             {
                isGainTruck = true; 
