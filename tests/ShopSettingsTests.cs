@@ -148,8 +148,9 @@ public class ShopSettingsTests : GameTest
     public void FrenchRelabelsTheHudAndListsAndIsOnWhenThePlaneReopens()
     {
         PlayTutorial();
-        Run("click UIMainFactory/UITop/TopPanle/Button_Setting", "wait 1", "click " + Plane + "Panel_Setting/Button_Language",
-            "click " + Plane + "Panel_Language/SelectArea/Toggle_FR", "wait 1", "click " + Plane + "Button_Close", "wait 1");
+        Run("click UIMainFactory/UITop/TopPanle/Button_Setting", "wait 1");
+        Assert.True(Find(Plane + "Panel_Language/SelectArea/Toggle_EN").GetComponent<Toggle>().isOn);
+        Run("click " + Plane + "Panel_Setting/Button_Language", "click " + Plane + "Panel_Language/SelectArea/Toggle_FR", "wait 1", "click " + Plane + "Button_Close", "wait 1");
         Assert.Empty(Host.Exceptions);
         Assert.Equal("FR", PlayerPrefs.GetString("mLanguage"));
         Assert.Equal("Boutique", Text(Group + "Shop/Button_Settings/Text_Title"));

@@ -119,6 +119,8 @@ namespace UnityEngine
     {
         static string s_DataPath;
 
+        public static SystemLanguage systemLanguage = SystemLanguage.English;
+
         // Settable here (tests use their own folder); default: env IDLEFACTORY_DATA, else LocalApplicationData/IdleFactory.
         public static string persistentDataPath
         {

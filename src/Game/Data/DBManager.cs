@@ -7,6 +7,7 @@ public class DBManager
     public void LoadGameData()
     {
         GameDataUtils.Apply(JsonNode.Parse(Resources.Load<TextAsset>("Data/GameData").text).AsObject());
+        if (PlayerPrefs.GetString("mLanguage", "") == "") ChooseLanguageFirst(Application.systemLanguage);
         LoadlanguageInfor();
     }
 
