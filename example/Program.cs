@@ -16,7 +16,9 @@ public static class GameHost
         SceneStandIn.Register();
         GameObject go = new GameObject("GameController");
         GameController controller = go.AddComponent<GameController>();
-        Host.Frame(1f / 60f);
+        // the start settles before the first command, as a player's first look would let it: MapRoot's Start opens a
+        // new game's tutorial on the third frame and, 3 s later, holds the press for the tutorial's car
+        Host.Advance(3.1f);
         return controller;
     }
 
@@ -60,7 +62,12 @@ public static class GameHost
         List<BaseView> stack = PanelManager.instance.Stack;
         foreach (BaseView view in stack) sb.Append(" > ").Append(view.name);
         sb.Append('\n');
-        for (int i = stack.Count - 1; i >= 0; i--) Describe(stack[i].transform, sb);
+        for (int i = stack.Count - 1; i >= 0; i--)
+        {
+            Describe(stack[i].transform, sb);
+            GuidanceUICtrl guidance = stack[i] as GuidanceUICtrl;
+            if (guidance != null && guidance.Target != null) sb.Append("  points at ").Append(PathOf(guidance.Target.transform)).Append('\n');
+        }
         GameObject main = Host.FindPath("UIMainFactory");
         if (main != null) Describe(main.transform, sb);
         return sb.ToString();

@@ -13,6 +13,12 @@ public class GuidanceUICtrl : BaseView
     private Image _target;
     private Transform _finger;
 
+    //what it points at (the host's screen shows it)
+    public Image Target
+    {
+        get { return _target; }
+    }
+
     private void Awake()
     {
         _finger = transform.Find("Finger");
