@@ -65,12 +65,12 @@ public class GatherTests : GameTest
         long buff = GameDataUtils._AllBuffsList[0].duration;
         RestartAfter(100);
         BigInteger sum = GameController._instance.caculateUnLuckType() * GameDataUtils.timeD_value;
-        BigInteger money = GameDataUtils._currentMoney, exp = GameDataUtils._currentExp;
         Assert.InRange(GameDataUtils.timeD_value, 100, 102);
-        Assert.InRange(GameDataUtils._AllBuffsList[0].duration, buff - 103, buff - 100);
+        Assert.InRange(GameDataUtils._AllBuffsList[0].duration, buff - 106, buff - 100); //the host's start runs 3.1 s
         Assert.StartsWith("panels: UIMainFactory > UIGather", Run("wait 2", "screen"));
         Assert.Equal(GameDataUtils.GetUnitLanguageStr("UIGather_1"), Text(Panel + "/Text"));
-        Run("click " + Panel + "/Button_Gather", "wait 1");
+        BigInteger money = GameDataUtils._currentMoney, exp = GameDataUtils._currentExp; //pieces add exp too
+        Run("click " + Panel + "/Button_Gather");
         Assert.Equal(money + sum, GameDataUtils._currentMoney);
         Assert.Equal(exp + sum, GameDataUtils._currentExp);
         Assert.Empty(Host.Exceptions);
@@ -137,12 +137,13 @@ public class GatherTests : GameTest
         PlayTutorial();
         RestartAfter(3); //a few seconds away are enough
         BigInteger sum = GameController._instance.caculateUnLuckType() * GameDataUtils.timeD_value;
-        BigInteger money = GameDataUtils._currentMoney, exp = GameDataUtils._currentExp;
+        BigInteger money = GameDataUtils._currentMoney;
         Run("wait 2", "click " + Double, "wait 2");
         Assert.Equal(GameDataUtils.GetUnitLanguageStr("UIGather_2"), Text(Panel + "/Text"));
         Assert.Equal("Gather X5", Text(Double + "/com/Text"));
         Assert.Equal(money, GameDataUtils._currentMoney);
-        Run("click " + Panel + "/" + button, "wait 1");
+        BigInteger exp = GameDataUtils._currentExp; //pieces add exp too
+        Run("click " + Panel + "/" + button);
         Assert.Equal(money + sum * times, GameDataUtils._currentMoney);
         Assert.Equal(exp + sum * times, GameDataUtils._currentExp);
         Assert.Empty(Host.Exceptions);
