@@ -11,15 +11,13 @@ using UnityEngine.UI;
 
 public static class GameHost
 {
-    public static GameController Start()
+    public static void Start()
     {
         SceneStandIn.Register();
-        GameObject go = new GameObject("GameController");
-        GameController controller = go.AddComponent<GameController>();
+        new GameObject("GameController").AddComponent<GameController>();
         // the start settles before the first command, as a player's first look would let it: MapRoot's Start opens a
         // new game's tutorial on the third frame and, 3 s later, holds the press for the tutorial's car
         Host.Advance(3.1f);
-        return controller;
     }
 
     public static string Run(string line)

@@ -26,8 +26,7 @@ namespace CommonWorkFlow
             List<Callback<string, T>> list;
             if (!_listeners.TryGetValue(key, out list))
                 _listeners[key] = list = new List<Callback<string, T>>();
-            if (!list.Contains(listener))
-                list.Add(listener);
+            list.Add(listener);
         }
 
         public static void DisPatchEvent(string key, T obj = default(T))

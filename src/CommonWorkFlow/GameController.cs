@@ -22,9 +22,8 @@ public class GameController : MonoBehaviour
         CEventMonitor<CEventObj>.Clear();
         PanelManager.instance = new PanelManager();
         gameObject.AddComponent<SDKSupervisorDemo>();
+        //a new game when there is no save
         _hasSave = GameDataUtils.LoadGame();
-        if (!_hasSave)
-            GameDataUtils.NewGame();
     }
 
     private void Start()
@@ -112,8 +111,7 @@ public class GameController : MonoBehaviour
                 worth += GameDataUtils._currentBallDatas[i].WorthBase;
         }
         //the interval in milliseconds keeps to whole numbers
-        long intervalMs = System.Math.Max(1L, (long)(GameDataUtils.LoopCreateBallTime * 1000));
-        return worth * 9 * 1000 / intervalMs;
+        return worth * 9 * 1000 / (long)(GameDataUtils.LoopCreateBallTime * 1000);
     }
 
     #endregion

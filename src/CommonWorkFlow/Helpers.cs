@@ -3,15 +3,13 @@ using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
-//"RRGGBBAA" (or "RRGGBB") to a Color
+//"RRGGBBAA" to a Color
 public static class HexColor
 {
     public static Color HexToColor(string hex)
     {
-        byte[] c = { 255, 255, 255, 255 };
-        for (int i = 0; i < 4 && i * 2 + 2 <= hex.Length; i++)
-            c[i] = byte.Parse(hex.Substring(i * 2, 2), NumberStyles.HexNumber);
-        return new Color(c[0] / 255f, c[1] / 255f, c[2] / 255f, c[3] / 255f);
+        uint c = uint.Parse(hex, NumberStyles.HexNumber);
+        return new Color((c >> 24) / 255f, (c >> 16 & 255) / 255f, (c >> 8 & 255) / 255f, (c & 255) / 255f);
     }
 }
 
@@ -22,7 +20,7 @@ namespace CommonWorkFlow
     {
         private static Material _greyMaterial;
 
-        public static Material GreyMaterial
+        private static Material GreyMaterial
         {
             get { return _greyMaterial ?? (_greyMaterial = new Material(Shader.Find("UI/Grey"))); }
         }

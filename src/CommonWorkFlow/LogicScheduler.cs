@@ -46,7 +46,6 @@ namespace CommonWorkFlow
             {
                 if (task.removed || task.dueTime > _time + 1e-6)
                     continue;
-                task.removed = true;
                 _tasks.Remove(task);
                 task.action();
             }

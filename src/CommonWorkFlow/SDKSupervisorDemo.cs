@@ -23,7 +23,6 @@ public class SDKSupervisorDemo : MonoBehaviour
         _ins = this;
         _dBManager = new DBManager();
         _dBManager.LoadGameData();
-        _dBManager.LoadlanguageInfor();
     }
 
     public static void GADesignEvent(string eventName, params string[] values)

@@ -15,7 +15,7 @@ namespace CommonWorkFlow.UIBase
     //Opens panels by class: prefab "UI/<Class>", made once and kept; open panels on a stack above the main panel.
     public class PanelManager
     {
-        public static PanelManager instance = new PanelManager();
+        public static PanelManager instance;
 
         //open panels, bottom first (the main panel UIMainFactory is the base, never on it)
         public List<BaseView> Stack = new List<BaseView>();
@@ -23,15 +23,15 @@ namespace CommonWorkFlow.UIBase
 
         public T OpenPanel<T>() where T : BaseView
         {
-            T panel = GetPanel<T>();
-            if (panel == null)
+            BaseView view;
+            if (!_panels.TryGetValue(typeof(T), out view))
             {
                 string name = typeof(T).Name;
                 GameObject go = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/" + name));
                 go.name = name;
-                panel = go.GetComponent<T>();
-                _panels[typeof(T)] = panel;
+                view = _panels[typeof(T)] = go.GetComponent<T>();
             }
+            T panel = (T)view;
             panel.gameObject.SetActive(true);
             panel.OnEnter();
             if (typeof(T) != typeof(UIMainFactory))
@@ -41,12 +41,6 @@ namespace CommonWorkFlow.UIBase
                 Stack.Add(panel);
             }
             return panel;
-        }
-
-        public T GetPanel<T>() where T : BaseView
-        {
-            BaseView panel;
-            return _panels.TryGetValue(typeof(T), out panel) ? (T)panel : null;
         }
 
         public void CloseCurrentPanel()

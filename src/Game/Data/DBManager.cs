@@ -52,9 +52,6 @@ public class DBManager
 
     public void LoadlanguageInfor()
     {
-        LanguageInfor infor;
-        if (!GameDataUtils._languages.TryGetValue(PlayerPrefs.GetString("mLanguage", "EN"), out infor))
-            infor = GameDataUtils._languages["EN"];
-        GameDataUtils._languageInfor = infor;
+        GameDataUtils._languageInfor = GameDataUtils._languages[PlayerPrefs.GetString("mLanguage")];
     }
 }

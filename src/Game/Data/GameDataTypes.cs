@@ -43,7 +43,7 @@ public struct OptionData
     [JsonIgnore]
     public Sprite _msprite
     {
-        get { return GameDataUtils.GetSprite(_mspriteName); }
+        get { return Resources.Load<Sprite>(_mspriteName); }
     }
 }
 
@@ -61,7 +61,7 @@ public struct CurrentBallData
 
     Sprite Part(string suffix)
     {
-        return GameDataUtils.GetSprite(GameDataUtils._worldBallDatas[_indexID].Sprite + suffix);
+        return Resources.Load<Sprite>(GameDataUtils._worldBallDatas[_indexID].Sprite + suffix);
     }
 }
 
@@ -218,8 +218,7 @@ public class BigIntegerConverter : JsonConverter<BigInteger>
 {
     public override BigInteger Read(ref Utf8JsonReader reader, Type typeToConvert, JsonSerializerOptions options)
     {
-        string s = reader.TokenType == JsonTokenType.String ? reader.GetString() : Encoding.UTF8.GetString(reader.ValueSpan);
-        return BigInteger.Parse(s, CultureInfo.InvariantCulture);
+        return BigInteger.Parse(Encoding.UTF8.GetString(reader.ValueSpan), CultureInfo.InvariantCulture);
     }
 
     public override void Write(Utf8JsonWriter writer, BigInteger value, JsonSerializerOptions options)

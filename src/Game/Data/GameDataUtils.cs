@@ -111,7 +111,7 @@ public static class GameDataUtils
 
     #region save / load
 
-    public static void NewGame()
+    static void NewGame()
     {
         Apply(_newGame);
         _ballOptionData = new List<OptionData>();
@@ -203,14 +203,9 @@ public static class GameDataUtils
     public static string GetUnitLanguageStr(string key)
     {
         string text;
-        if (_languageInfor != null && key != null && _languageInfor.Texts.TryGetValue(key, out text))
+        if (_languageInfor.Texts.TryGetValue(key, out text))
             return text;
         return key;
-    }
-
-    public static Sprite GetSprite(string name)
-    {
-        return string.IsNullOrEmpty(name) ? null : Resources.Load<Sprite>(name);
     }
 
     //a * b / 1000 (factors are kept x1000)

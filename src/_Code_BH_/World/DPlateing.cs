@@ -46,11 +46,7 @@ public class DPlateing : MonoBehaviour
         Collider2D[] colliders = Physics2D.OverlapCircleAll(transform.position, Radio + teethSize * 0.5f, 1 << mTriggerLayer);
         for (int i = 0; i < colliders.Length; i++)
         {
-            NorProductsBall ball = colliders[i].transform.parent.GetComponent<NorProductsBall>();
-            if (ball != null)
-            {
-                ball.SetisHasTrigger(true);
-            }
+            colliders[i].transform.parent.GetComponent<NorProductsBall>().SetisHasTrigger(true);
         }
     }
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 // The main panel's "CoinAnimation": a few coins (type 0) or gems (type 1) fly from here to the
 // counter at end, one after another; when the last arrives the counter's effects play.
@@ -42,7 +41,6 @@ public class GatherAnimationController : MonoBehaviour
         for (int i = 0; i < mItemCount; i++)
         {
             _items[i] = _group.Find("Item" + i);
-            _items[i].GetComponent<Image>();
             _starts[i] = transform.position + new Vector3(Random.Range(-mScatter, mScatter), Random.Range(-mScatter, mScatter), 0f);
             _items[i].position = _starts[i];
             _items[i].gameObject.SetActive(true);

@@ -12,14 +12,11 @@ public class ProjectSpecific : MonoBehaviour
     //height over the camera's centre
     public float mHeight = 2f;
 
-    bool _isMoving;
-
     float _direction = 1f;
 
     public void movingBall()
     {
         gameObject.SetActive(true);
-        _isMoving = true;
         _direction = 1f;
         transform.position = new Vector3(-mCrossWidth, Camera.main.transform.position.y + mHeight, 0f);
         GameController._instance._mapRoot.RandomOutSomeTime();
@@ -27,17 +24,12 @@ public class ProjectSpecific : MonoBehaviour
 
     public void StopMovingBall()
     {
-        _isMoving = false;
         gameObject.SetActive(false);
     }
 
+    //runs only while shown
     void Update()
     {
-        if (!_isMoving)
-        {
-            return;
-        }
-
         Vector3 pos = transform.position;
         pos.x += _direction * mMoveSpeed * Time.deltaTime;
         if (pos.x >= mCrossWidth || pos.x <= -mCrossWidth)
@@ -50,11 +42,6 @@ public class ProjectSpecific : MonoBehaviour
 
     void OnMouseUp()
     {
-        if (!_isMoving)
-        {
-            return;
-        }
-
         MapRoot mapRoot = GameController._instance._mapRoot;
         mapRoot.AddDefineBuff(Random.Range(0f, 1f) < 0.25f ? "8Multi" : "4Multi");
         mapRoot.RandomComeAgain();

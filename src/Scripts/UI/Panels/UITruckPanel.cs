@@ -81,8 +81,7 @@ public class UITruckPanel : BaseView
 
     private void OnClaimBtn()
     {
-        int level = Mathf.Min(GameDataUtils._AllBuffsList[4].mlevel, _awards.Length);
-        for (int i = 0; i < level; i++)
+        for (int i = 0; i < GameDataUtils._AllBuffsList[4].mlevel; i++)
         {
             TruckItemData award = GameDataUtils._truckAwardData.truckItems[i];
             switch (award.type)
