@@ -155,6 +155,8 @@ public static class SceneStandIn
         // shown only while the battery buff lasts / an achievement can be gathered (the HUD swaps them)
         t.Find("Battery/Window2").gameObject.SetActive(false);
         t.Find("Achievements/Window/status1").gameObject.SetActive(false);
+        // level mode's bar, shown only by OnLevelMode
+        t.Find("UITop/UILevelUp").gameObject.SetActive(false);
     }
 
     // UIBattery's three diamonds (8, 10 and 20 at 1, 4 and 7 hours) are inspector fields.
