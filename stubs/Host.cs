@@ -8,9 +8,6 @@ namespace UnityEngine
 {
     public static class Host
     {
-        // Once a frame, after Update and the coroutines, with the scaled frame time (the tweens' clock).
-        public static event Action<float> FrameTick;
-
         // What the game's scripts threw (Unity logs them and goes on; so does the stand-in, and keeps them here).
         public static readonly List<Exception> Exceptions = new List<Exception>();
 
@@ -28,17 +25,12 @@ namespace UnityEngine
             }
         }
 
-        public static void Frame(float dt) => Engine.Frame(dt);
-
-        // Destroys every live object (OnDisable/OnDestroy run), kills the tweens, time back to 0 and timeScale 1,
-        // PlayerPrefs read again from its file. Registered prefabs and IgnoreLayerCollision stay.
+        // Destroys every live object, kills the tweens, timeScale back to 1, PlayerPrefs read again from its file.
+        // Registered prefabs and IgnoreLayerCollision stay.
         public static void Reset()
         {
             Engine.Reset();
-            DG.Tweening.DOTween.KillAll();
-            Input.mousePosition = Vector3.zero;
-            Input.touchCount = 0;
-            EventSystem.current.currentSelectedGameObject = null;
+            DG.Tweening.TweenRunner.KillAll();
             PlayerPrefs.Reload();
             Exceptions.Clear();
         }
@@ -76,9 +68,9 @@ namespace UnityEngine
         public static void Click(GameObject go)
         {
             if (go == null || !go.activeInHierarchy) return;
-            Send(go, "PointerDown");
-            Send(go, "PointerUp");
-            Send(go, "PointerClick");
+            Send(go, EventTriggerType.PointerDown);
+            Send(go, EventTriggerType.PointerUp);
+            Send(go, EventTriggerType.PointerClick);
             try { PointerDispatch.ClickControls(go); }
             catch (Exception e) { Report(e); }
         }
@@ -87,9 +79,9 @@ namespace UnityEngine
         public static void Hold(GameObject go, float seconds)
         {
             if (go == null || !go.activeInHierarchy) return;
-            Send(go, "PointerDown");
+            Send(go, EventTriggerType.PointerDown);
             Advance(seconds);
-            Send(go, "PointerUp");
+            Send(go, EventTriggerType.PointerUp);
         }
 
         // The pointer starts mid-screen and moves dy pixels up (negative: down) in ten steps, one frame each:
@@ -99,14 +91,14 @@ namespace UnityEngine
             if (go == null || !go.activeInHierarchy) return;
             const int steps = 10;
             Input.mousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
-            Send(go, "BeginDrag");
+            Send(go, EventTriggerType.BeginDrag);
             for (int i = 0; i < steps; i++)
             {
                 Input.mousePosition += new Vector3(0f, dy / steps, 0f);
-                Send(go, "Drag");
+                Send(go, EventTriggerType.Drag);
                 Engine.Frame(FrameTime);
             }
-            Send(go, "EndDrag");
+            Send(go, EventTriggerType.EndDrag);
         }
 
         // A finger on a world object: touchCount 1 and the given selected UI object while OnMouseUp runs on the scripts
@@ -135,22 +127,16 @@ namespace UnityEngine
                 if (c is MonoBehaviour b && b._awoken && !b._destroyed) Engine.SendMouseUp(b);
         }
 
-        static void Send(GameObject go, string eventName)
+        static void Send(GameObject go, EventTriggerType id)
         {
-            try { PointerDispatch.Send(go, eventName); }
+            try { PointerDispatch.Send(go, id); }
             catch (Exception e) { Report(e); }
         }
 
         internal static void Report(Exception e)
         {
             Exceptions.Add(e);
-            Debug.LogException(e);
-        }
-
-        internal static void RaiseFrameTick(float dt)
-        {
-            try { FrameTick?.Invoke(dt); }
-            catch (Exception e) { Report(e); }
+            Console.Error.WriteLine(e);
         }
     }
 }

@@ -8,7 +8,7 @@ namespace Services
         public static bool VideoReady = true;
         public static bool BannerShowing;
         public static float BannerHeight = 150;
-        public static int VideosShown, InterstitialsShown, BannersShown;
+        public static int InterstitialsShown;
 
         // A ready video "plays" at once and grants its reward.
         public static void ShowRewardedVideo(Action onReward)
@@ -18,7 +18,6 @@ namespace Services
                 ServiceLog.Record("Ads video not ready");
                 return;
             }
-            VideosShown++;
             ServiceLog.Record("Ads video");
             onReward?.Invoke();
         }
@@ -34,7 +33,6 @@ namespace Services
         {
             if (BannerShowing) return;
             BannerShowing = true;
-            BannersShown++;
             ServiceLog.Record("Ads banner shown");
         }
 

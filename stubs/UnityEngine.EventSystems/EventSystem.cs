@@ -4,28 +4,16 @@ namespace UnityEngine.EventSystems
     public abstract class UIBehaviour : MonoBehaviour
     {
         protected virtual void Awake() { }
-        protected virtual void OnEnable() { }
-        protected virtual void Start() { }
-        protected virtual void OnDisable() { }
-        protected virtual void OnDestroy() { }
     }
 
     public class BaseEventData
     {
-        public BaseEventData(EventSystem eventSystem) { }
     }
 
-    public class PointerEventData : BaseEventData
-    {
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-    }
-
-    // A plain object here (Unity's is a component of the scene); made on first use.
+    // A plain object here (Unity's is a component of the scene).
     public class EventSystem
     {
-        static EventSystem s_Current;
-
-        public static EventSystem current { get { return s_Current ??= new EventSystem(); } set { s_Current = value; } }
+        public static EventSystem current { get; } = new EventSystem();
 
         public GameObject currentSelectedGameObject { get; set; }
     }

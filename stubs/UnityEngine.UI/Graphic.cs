@@ -12,19 +12,15 @@ namespace UnityEngine.UI
         public RectTransform rectTransform { get { return transform as RectTransform; } }
     }
 
-    public abstract class MaskableGraphic : Graphic
-    {
-    }
-
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         public string text = "";
     }
 
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         public Sprite sprite;
-        [SerializeField] float m_FillAmount = 1f;
+        float m_FillAmount = 1f;
 
         public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
 

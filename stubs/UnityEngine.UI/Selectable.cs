@@ -15,18 +15,14 @@ namespace UnityEngine.UI
 
     public class Button : Selectable
     {
-        public class ButtonClickedEvent : UnityEvent { }
-
-        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+        public UnityEvent onClick = new UnityEvent();
     }
 
     public class Toggle : Selectable
     {
-        public class ToggleEvent : UnityEvent<bool> { }
-
-        public ToggleEvent onValueChanged = new ToggleEvent();
+        public UnityEvent<bool> onValueChanged = new UnityEvent<bool>();
         public ToggleGroup group;
-        [SerializeField] bool m_IsOn;
+        bool m_IsOn;
 
         // As Unity: a change fires onValueChanged; turning on a grouped toggle first turns the others off.
         public bool isOn

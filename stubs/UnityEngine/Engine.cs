@@ -1,5 +1,5 @@
-// Stand-in for Unity's player loop (no Unity here): life-cycle messages in Unity's order, coroutines, Destroy at the
-// end of the frame, Instantiate's copy of a hierarchy, and Time. Host.cs drives it frame by frame.
+// Stand-in for Unity's player loop (no Unity here): life-cycle messages in Unity's order, coroutines, Instantiate's
+// copy of a hierarchy, and Time. Host.cs drives it frame by frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -9,48 +9,29 @@ namespace UnityEngine
 {
     public static class Time
     {
-        internal static double s_Time, s_FixedTime;
         internal static float s_Delta;
         internal static bool s_InFixed;
 
-        // Inside FixedUpdate, time and deltaTime are the fixed step's, as in Unity.
-        public static float time => (float)(s_InFixed ? s_FixedTime : s_Time);
-        public static float deltaTime => s_InFixed ? fixedDeltaTime : s_Delta;
+        // Inside FixedUpdate, deltaTime is the fixed step's, as in Unity.
+        public static float deltaTime => s_InFixed ? Engine.FixedStep : s_Delta;
         public static float unscaledDeltaTime { get; internal set; }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
-        public static int frameCount { get; internal set; }
     }
 
-    public class YieldInstruction { }
-
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-    public sealed class Coroutine : YieldInstruction
-    {
-        internal MonoBehaviour owner;
-        internal IEnumerator routine;
-        internal bool done;
-        internal int kind, frame;   // kind: Engine.Next, EndOfFrame, Wait
-        internal Coroutine waitOn;
-        internal Coroutine() { }
-    }
+    public sealed class WaitForEndOfFrame { }
 
     internal static class Engine
     {
-        internal const int Next = 0, EndOfFrame = 1, Wait = 2;
+        internal const float FixedStep = 0.02f;
 
         internal static readonly List<GameObject> AllObjects = new List<GameObject>();
         internal static readonly List<Collider2D> Colliders = new List<Collider2D>();
         internal static readonly List<Rigidbody2D> Bodies = new List<Rigidbody2D>();
-        internal static readonly List<Camera> Cameras = new List<Camera>();
-        internal static readonly List<Coroutine> Routines = new List<Coroutine>();
+        static readonly List<Routine> s_Routines = new List<Routine>();
         static readonly List<MonoBehaviour> s_Fixed = new List<MonoBehaviour>(), s_Update = new List<MonoBehaviour>(),
             s_Late = new List<MonoBehaviour>();
         static List<MonoBehaviour> s_ToStart = new List<MonoBehaviour>();
-        static readonly List<Object> s_ToDestroy = new List<Object>();
         static double s_FixedAcc;
-        static bool s_EndPhase, s_Dirty;
         static GameObject s_PrefabRoot;
 
         // Prefabs (Resources) sit under this inactive, hidden root: they never wake, and Roots() leaves it out.
@@ -61,7 +42,7 @@ namespace UnityEngine
 
         sealed class Msgs
         {
-            internal MethodInfo awake, onEnable, onDisable, start, fixedUpdate, update, lateUpdate, onDestroy, quit, pause, mouseUp;
+            internal MethodInfo awake, onEnable, start, fixedUpdate, update, lateUpdate, quit, pause, mouseUp;
         }
 
         static readonly Dictionary<Type, Msgs> s_Msgs = new Dictionary<Type, Msgs>();
@@ -72,10 +53,10 @@ namespace UnityEngine
             if (!s_Msgs.TryGetValue(t, out Msgs m))
                 s_Msgs[t] = m = new Msgs
                 {
-                    awake = Find(t, "Awake"), onEnable = Find(t, "OnEnable"), onDisable = Find(t, "OnDisable"),
-                    start = Find(t, "Start"), fixedUpdate = Find(t, "FixedUpdate"), update = Find(t, "Update"),
-                    lateUpdate = Find(t, "LateUpdate"), onDestroy = Find(t, "OnDestroy"), quit = Find(t, "OnApplicationQuit"),
-                    pause = Find(t, "OnApplicationPause", typeof(bool)), mouseUp = Find(t, "OnMouseUp"),
+                    awake = Find(t, "Awake"), onEnable = Find(t, "OnEnable"), start = Find(t, "Start"),
+                    fixedUpdate = Find(t, "FixedUpdate"), update = Find(t, "Update"), lateUpdate = Find(t, "LateUpdate"),
+                    quit = Find(t, "OnApplicationQuit"), pause = Find(t, "OnApplicationPause", typeof(bool)),
+                    mouseUp = Find(t, "OnMouseUp"),
                 };
             return m;
         }
@@ -111,12 +92,10 @@ namespace UnityEngine
 
         // ---- components and activation ----
 
-        internal static bool CanAutoAdd(Type t) =>
-            typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && t != typeof(MonoBehaviour) && !t.ContainsGenericParameters;
+        internal static bool CanAutoAdd(Type t) => typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && t != typeof(MonoBehaviour);
 
         internal static Component AddComponent(GameObject go, Type type)
         {
-            if (typeof(Transform).IsAssignableFrom(type)) return go.transform;
             Component c = (Component)Activator.CreateInstance(type, true);
             c._go = go;
             InitEmpty(c);
@@ -125,7 +104,7 @@ namespace UnityEngine
             if (c is MonoBehaviour b && go.activeInHierarchy)
             {
                 Wake(b);
-                if (b._enabled && !b._onEnabled && !b._destroyed && go.activeInHierarchy) Enable(b);
+                if (b._enabled && !b._onEnabled && go.activeInHierarchy) Enable(b);
             }
             return c;
         }
@@ -146,14 +125,6 @@ namespace UnityEngine
             b._onEnabled = true;
             if (!b._started) s_ToStart.Add(b);
             Send(b, M(b).onEnable);
-        }
-        static void Disable(MonoBehaviour b) { b._onEnabled = false; Send(b, M(b).onDisable); }
-
-        internal static void EnabledChanged(Behaviour bh)
-        {
-            if (!(bh is MonoBehaviour b) || !b._awoken || b._destroyed || !b._go.activeInHierarchy) return;
-            if (b._enabled && !b._onEnabled) Enable(b);
-            else if (!b._enabled && b._onEnabled) Disable(b);
         }
 
         internal static void ActiveChanged(GameObject go, bool was)
@@ -178,15 +149,16 @@ namespace UnityEngine
                 if (t._go._activeSelf && !t._go._destroyed && go.activeInHierarchy) Activate(t._go);
         }
 
+        // The game has no OnDisable: its scripts are marked disabled and their coroutines stop.
         static void Deactivate(GameObject go)
         {
-            foreach (Component c in go._components.ToArray())
+            foreach (Component c in go._components)
                 if (c is MonoBehaviour b)
                 {
                     StopRoutines(b);
-                    if (b._onEnabled) Disable(b);
+                    b._onEnabled = false;
                 }
-            foreach (Transform t in go.transform._children.ToArray())
+            foreach (Transform t in go.transform._children)
                 if (t._go._activeSelf) Deactivate(t._go);
         }
 
@@ -202,7 +174,7 @@ namespace UnityEngine
                 foreach (FieldInfo f in Fields(t))
                 {
                     Type ft = f.FieldType;
-                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
+                    if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
                     if (ft == typeof(string) || ft == typeof(AnimationCurve) || ft.IsArray && ft.GetArrayRank() == 1 ||
                         ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) list.Add(f);
                 }
@@ -220,35 +192,24 @@ namespace UnityEngine
 
         internal static void Frame(float dt)
         {
-            Time.frameCount++;
             Time.unscaledDeltaTime = dt;
             Time.s_Delta = dt * Time.timeScale;
-            Time.s_Time += Time.s_Delta;
             RunStarts();
             s_FixedAcc += Time.s_Delta;
-            while (s_FixedAcc >= Time.fixedDeltaTime - 1e-6)
+            while (s_FixedAcc >= FixedStep - 1e-6)
             {
-                float fdt = Time.fixedDeltaTime;
-                s_FixedAcc -= fdt;
-                Time.s_FixedTime += fdt;
+                s_FixedAcc -= FixedStep;
                 Time.s_InFixed = true;
-                try
-                {
-                    RunStarts();
-                    Run(s_Fixed, 0);
-                    Physics2D.Step(fdt);
-                }
-                finally { Time.s_InFixed = false; }
+                RunStarts();
+                Run(s_Fixed, 0);
+                Physics2D.Step(FixedStep);
+                Time.s_InFixed = false;
             }
             RunStarts();
             Run(s_Update, 1);
-            Resume(Next);
-            Host.RaiseFrameTick(Time.s_Delta);
+            DG.Tweening.TweenRunner.Tick(Time.s_Delta);
             Run(s_Late, 2);
-            s_EndPhase = true;
-            Resume(EndOfFrame);
-            s_EndPhase = false;
-            EndFrame();
+            ResumeAtEndOfFrame();
         }
 
         static void RunStarts()
@@ -258,7 +219,7 @@ namespace UnityEngine
             s_ToStart = new List<MonoBehaviour>();
             foreach (MonoBehaviour b in pending)
             {
-                if (b._destroyed || b._started || !b.isActiveAndEnabled) continue;
+                if (b._started || !b.isActiveAndEnabled) continue;
                 b._started = true;
                 Send(b, M(b).start);
             }
@@ -270,7 +231,7 @@ namespace UnityEngine
             for (int i = 0; i < n; i++)
             {
                 MonoBehaviour b = list[i];
-                if (!b._started || b._destroyed || !b._enabled || !b._go.activeInHierarchy) continue;
+                if (!b._started || !b._enabled || !b._go.activeInHierarchy) continue;
                 try { (which == 0 ? b._fixedUpdate : which == 1 ? b._update : b._lateUpdate)(); }
                 catch (Exception e) { Host.Report(e); }
             }
@@ -278,122 +239,49 @@ namespace UnityEngine
 
         // ---- coroutines ----
 
-        internal static Coroutine StartCoroutine(MonoBehaviour b, IEnumerator routine)
+        // The game's one coroutine (MapRoot's IEnumerator Start) yields only WaitForEndOfFrame: each yield resumes at the
+        // end of the frame, after LateUpdate (one started or resumed there waits for the next frame's end).
+        sealed class Routine
         {
-            if (routine == null) return null;
-            if (!b._go.activeInHierarchy)
-            {
-                Debug.LogError("Coroutine couldn't be started because the game object '" + b.name + "' is inactive!");
-                return null;
-            }
-            Coroutine c = new Coroutine { owner = b, routine = routine };
-            Routines.Add(c);
-            Step(c);
-            return c;
+            internal MonoBehaviour owner;
+            internal IEnumerator routine;
+            internal bool done;
         }
 
-        static void Step(Coroutine c)
+        static void StartCoroutine(MonoBehaviour b, IEnumerator routine)
         {
-            object y;
-            try
-            {
-                if (!c.routine.MoveNext()) { c.done = true; return; }
-                y = c.routine.Current;
-            }
-            catch (Exception e) { c.done = true; Host.Report(e); return; }
-            c.waitOn = null;
-            switch (y)
-            {
-                case WaitForEndOfFrame _: c.kind = EndOfFrame; c.frame = Time.frameCount + (s_EndPhase ? 1 : 0); break;
-                case Coroutine co: c.kind = Wait; c.waitOn = co; break;
-                case IEnumerator e: c.kind = Wait; c.waitOn = StartCoroutine(c.owner, e); break;
-                default: c.kind = Next; c.frame = Time.frameCount + 1; break;
-            }
-            if (c.kind == Wait && c.waitOn == null) { c.kind = Next; c.frame = Time.frameCount + 1; }
+            Routine r = new Routine { owner = b, routine = routine };
+            s_Routines.Add(r);
+            Step(r);
         }
 
-        static void Resume(int phase)
+        static void Step(Routine r)
         {
-            int n = Routines.Count;
+            try { r.done = !r.routine.MoveNext(); }
+            catch (Exception e) { r.done = true; Host.Report(e); }
+        }
+
+        static void ResumeAtEndOfFrame()
+        {
+            int n = s_Routines.Count;
             for (int i = 0; i < n; i++)
-            {
-                Coroutine c = Routines[i];
-                if (c.done) continue;
-                if (c.owner._destroyed || !c.owner._go.activeInHierarchy) { c.done = true; continue; }
-                bool ready = phase == EndOfFrame ? c.kind == EndOfFrame && Time.frameCount >= c.frame
-                    : c.kind == Next && Time.frameCount >= c.frame || c.kind == Wait && c.waitOn.done;
-                if (ready) Step(c);
-            }
+                if (!s_Routines[i].done) Step(s_Routines[i]);
+            s_Routines.RemoveAll(r => r.done);
         }
 
-        internal static void StopRoutines(MonoBehaviour b)
+        static void StopRoutines(MonoBehaviour b)
         {
-            foreach (Coroutine c in Routines)
-                if (ReferenceEquals(c.owner, b)) c.done = true;
+            foreach (Routine r in s_Routines)
+                if (ReferenceEquals(r.owner, b)) r.done = true;
         }
 
-        // ---- destroy ----
+        // ---- reset ----
 
-        internal static void Destroy(Object obj)
+        // Every live object gone (the game has no OnDisable or OnDestroy), time back to 0; prefabs (Resources) stay.
+        internal static void Reset()
         {
-            if (obj is null || obj._destroyed || obj._pendingDestroy) return;
-            obj._pendingDestroy = true;
-            s_ToDestroy.Add(obj);
-        }
-
-        static void EndFrame()
-        {
-            while (s_ToDestroy.Count > 0)
-            {
-                Object[] list = s_ToDestroy.ToArray();
-                s_ToDestroy.Clear();
-                foreach (Object o in list) DestroyNow(o);
-            }
-            Routines.RemoveAll(c => c.done);
-            if (s_Dirty) Compact();
-        }
-
-        internal static void DestroyNow(Object obj)
-        {
-            if (obj is null || obj._destroyed) return;
-            s_Dirty = true;
-            if (obj is GameObject go)
-            {
-                if (go.activeInHierarchy) Deactivate(go);
-                go.transform.Link(null);
-                Kill(go);
-            }
-            else if (obj is Transform) Debug.LogError("Destroying the transform component is not allowed.");
-            else if (obj is Component c)
-            {
-                if (c is MonoBehaviour b)
-                {
-                    StopRoutines(b);
-                    if (b._onEnabled) Disable(b);
-                    if (b._awoken) Send(b, M(b).onDestroy);
-                }
-                c._destroyed = true;
-                c._go._components.Remove(c);
-            }
-            else obj._destroyed = true;
-        }
-
-        static void Kill(GameObject go)
-        {
-            foreach (Component c in go._components.ToArray())
-                if (c is MonoBehaviour b && b._awoken && !b._destroyed)
-                {
-                    StopRoutines(b);
-                    Send(b, M(b).onDestroy);
-                }
-            go._destroyed = true;
-            foreach (Component c in go._components) c._destroyed = true;
-            foreach (Transform t in go.transform._children.ToArray()) Kill(t._go);
-        }
-
-        static void Compact()
-        {
-            s_Dirty = false;
+            foreach (GameObject go in Roots()) Kill(go);
+            s_Routines.Clear();
             AllObjects.RemoveAll(g => g._destroyed);
             s_Fixed.RemoveAll(b => b._destroyed);
             s_Update.RemoveAll(b => b._destroyed);
@@ -401,21 +289,16 @@ namespace UnityEngine
             s_ToStart.RemoveAll(b => b._destroyed);
             Colliders.RemoveAll(c => c._destroyed);
             Bodies.RemoveAll(c => c._destroyed);
-            Cameras.RemoveAll(c => c._destroyed);
+            s_FixedAcc = 0;
+            Time.s_Delta = Time.unscaledDeltaTime = 0f;
+            Time.timeScale = 1f;
         }
 
-        // Every live object gone, time back to 0; prefabs (Resources) stay.
-        internal static void Reset()
+        static void Kill(GameObject go)
         {
-            foreach (GameObject go in Roots()) DestroyNow(go);
-            s_ToDestroy.Clear();
-            Routines.Clear();
-            Compact();
-            Time.s_Time = Time.s_FixedTime = s_FixedAcc = 0;
-            Time.s_Delta = Time.unscaledDeltaTime = 0f;
-            Time.frameCount = 0;
-            Time.timeScale = 1f;
-            Time.fixedDeltaTime = 0.02f;
+            go._destroyed = true;
+            foreach (Component c in go._components) c._destroyed = true;
+            foreach (Transform t in go.transform._children) Kill(t._go);
         }
 
         internal static List<GameObject> Roots()
@@ -442,30 +325,22 @@ namespace UnityEngine
         // ---- Instantiate ----
 
         // The copy is a root at the original's world position and rotation, named "<name>(Clone)" as Unity names it.
-        internal static Object Instantiate(Object original)
+        internal static GameObject Instantiate(GameObject original)
         {
-            if (original is null) throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject src = original as GameObject ?? (original as Component)?._go;
-            if (src == null)
-            {
-                Object copyAsset = original.CloneShallow();
-                copyAsset.name = original.name + "(Clone)";
-                return copyAsset;
-            }
             Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             List<Component> sources = new List<Component>();
-            GameObject copy = CloneTree(src, map, sources);
-            copy.name = src.name + "(Clone)";
+            GameObject copy = CloneTree(original, map, sources);
+            copy.name = original.name + "(Clone)";
             foreach (Component s in sources) CopyFields(s, map[s], map);
-            copy.transform.position = src.transform.position;
-            copy.transform.rotation = src.transform.rotation;
+            copy.transform.position = original.transform.position;
+            copy.transform.rotation = original.transform.rotation;
             if (copy.activeInHierarchy) Activate(copy);
-            return original is GameObject ? copy : (Object)map[original];
+            return copy;
         }
 
         static GameObject CloneTree(GameObject src, Dictionary<object, object> map, List<Component> sources)
         {
-            GameObject dst = new GameObject(src.name) { layer = src.layer, tag = src.tag, _activeSelf = src._activeSelf };
+            GameObject dst = new GameObject(src.name) { layer = src.layer, _activeSelf = src._activeSelf };
             RectTransform s = (RectTransform)src.transform, d = (RectTransform)dst.transform;
             map[src] = dst;
             map[s] = d;
@@ -475,7 +350,7 @@ namespace UnityEngine
             d.sizeDelta = s.sizeDelta;
             foreach (Component c in src._components)
             {
-                if (c is Transform || c._destroyed) continue;
+                if (c is Transform) continue;
                 Component n = (Component)Activator.CreateInstance(c.GetType(), true);
                 n._go = dst;
                 dst._components.Add(n);
@@ -484,7 +359,7 @@ namespace UnityEngine
                 n.Attached();
             }
             foreach (Transform child in s._children)
-                if (!child._go._destroyed) CloneTree(child._go, map, sources).transform.Link(d);
+                CloneTree(child._go, map, sources).transform.Link(d);
             return dst;
         }
 

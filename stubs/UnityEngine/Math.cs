@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine's math types (no Unity here): Vector2/3, Quaternion, Color, Mathf, Random, Keyframe and
 // AnimationCurve, as far as the game calls them.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -53,7 +52,6 @@ namespace UnityEngine
 
         public float sqrMagnitude => x * x + y * y + z * z;
         public float magnitude => MathF.Sqrt(sqrMagnitude);
-        public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
 
         public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
         public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
@@ -135,11 +133,6 @@ namespace UnityEngine
             return v + q.w * t + Vector3.Cross(u, t);
         }
 
-        public static bool operator ==(Quaternion a, Quaternion b) => MathF.Abs(a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w) > 0.999999f;
-        public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
-        public override bool Equals(object o) => o is Quaternion q && x == q.x && y == q.y && z == q.z && w == q.w;
-        public override int GetHashCode() => HashCode.Combine(x, y, z, w);
-        public override string ToString() => $"({x:F5}, {y:F5}, {z:F5}, {w:F5})";
     }
 
     public struct Color
@@ -158,18 +151,15 @@ namespace UnityEngine
         public const float Deg2Rad = MathF.PI / 180f;
         public const float Rad2Deg = 180f / MathF.PI;
 
-        public static float Min(float a, float b) => a < b ? a : b;
         public static int Min(int a, int b) => a < b ? a : b;
         public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
         public static float Clamp01(float v) => Clamp(v, 0f, 1f);
     }
 
-    // Draws from one System.Random; InitState (Unity's) makes a run repeatable.
     public static class Random
     {
-        static System.Random s_Rng = new System.Random();
+        static readonly System.Random s_Rng = new System.Random();
 
-        public static void InitState(int seed) { s_Rng = new System.Random(seed); }
         public static float Range(float min, float max) => min + (max - min) * (float)s_Rng.NextDouble();
         public static int Range(int min, int max) => max <= min ? min : s_Rng.Next(min, max);
     }
@@ -180,26 +170,21 @@ namespace UnityEngine
         public Keyframe(float time, float value) { this.time = time; this.value = value; }
     }
 
-    // Evaluates linearly between keys; clamped outside them.
-    [Serializable]
+    // Evaluates linearly between keys (in time order); clamped outside them.
     public class AnimationCurve
     {
-        readonly List<Keyframe> _keys = new List<Keyframe>();
+        readonly Keyframe[] _keys = new Keyframe[0];
 
         public AnimationCurve() { }
 
-        public AnimationCurve(params Keyframe[] keys)
-        {
-            _keys.AddRange(keys);
-            _keys.Sort((p, q) => p.time.CompareTo(q.time));
-        }
+        public AnimationCurve(params Keyframe[] keys) { _keys = keys; }
 
         public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd) =>
             new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
 
         public float Evaluate(float time)
         {
-            int n = _keys.Count;
+            int n = _keys.Length;
             if (n == 0) return 0f;
             if (time <= _keys[0].time) return _keys[0].value;
             if (time >= _keys[n - 1].time) return _keys[n - 1].value;

@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine's object model (no Unity here): Object (with Unity's null for destroyed objects), GameObject,
 // Component, Behaviour, MonoBehaviour and the inspector attributes. The life cycle and Instantiate's copy are in Engine.cs.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -11,7 +10,7 @@ namespace UnityEngine
         static int s_NextId;
         int _id = ++s_NextId;
         string _name = "";
-        internal bool _destroyed, _pendingDestroy;
+        internal bool _destroyed;   // by Host.Reset
 
         public virtual string name { get => _name; set => _name = value; }
         public override int GetHashCode() => _id;
@@ -27,18 +26,8 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) => !(a == b);
         public static implicit operator bool(Object o) => !(o is null) && !o._destroyed;
 
-        internal Object CloneShallow()
-        {
-            Object c = (Object)MemberwiseClone();
-            c._id = ++s_NextId;
-            return c;
-        }
-
-        public static Object Instantiate(Object original) => Engine.Instantiate(original);
-        public static T Instantiate<T>(T original) where T : Object => (T)Engine.Instantiate(original);
-
-        // Gone at the end of the frame (OnDisable, OnDestroy), as in Unity.
-        public static void Destroy(Object obj) => Engine.Destroy(obj);
+        // The game copies only GameObjects (prefabs).
+        public static GameObject Instantiate(GameObject original) => Engine.Instantiate(original);
     }
 
     public sealed class GameObject : Object
@@ -46,8 +35,6 @@ namespace UnityEngine
         internal readonly List<Component> _components = new List<Component>();
         internal bool _activeSelf = true, _hidden;
         readonly Transform _transform;
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name)
         {
@@ -58,9 +45,7 @@ namespace UnityEngine
         }
 
         public Transform transform => _transform;
-        public GameObject gameObject => this;
         public int layer { get; set; }
-        public string tag { get; set; } = "Untagged";
         public bool activeSelf => _activeSelf;
 
         public bool activeInHierarchy
@@ -84,13 +69,11 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component => (T)Engine.AddComponent(this, typeof(T));
 
         // Scenes are not written: a missing concrete component is added (and wakes as Unity's would).
-        public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
-
-        public Component GetComponent(Type type)
+        public T GetComponent<T>()
         {
             foreach (Component c in _components)
-                if (!c._destroyed && type.IsInstanceOfType(c)) return c;
-            return Engine.CanAutoAdd(type) ? Engine.AddComponent(this, type) : null;
+                if (!c._destroyed && c is T found) return found;
+            return Engine.CanAutoAdd(typeof(T)) ? (T)(object)Engine.AddComponent(this, typeof(T)) : default;
         }
 
         public T[] GetComponents<T>()
@@ -136,7 +119,6 @@ namespace UnityEngine
         public override string name { get => _go.name; set => _go.name = value; }
 
         public T GetComponent<T>() => _go.GetComponent<T>();
-        public T[] GetComponents<T>() => _go.GetComponents<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => _go.GetComponentsInChildren<T>(includeInactive);
 
         internal virtual void Attached() { }
@@ -146,23 +128,18 @@ namespace UnityEngine
     {
         internal bool _enabled = true;
 
-        public bool enabled
-        {
-            get => _enabled;
-            set { if (_enabled != value) { _enabled = value; Engine.EnabledChanged(this); } }
-        }
+        // The game switches only colliders, which get no messages.
+        public bool enabled { get => _enabled; set => _enabled = value; }
 
         public bool isActiveAndEnabled => _enabled && _go.activeInHierarchy;
     }
 
-    // Awake, OnEnable, Start (also as IEnumerator), FixedUpdate, Update, LateUpdate, OnDisable, OnDestroy,
-    // OnApplicationQuit, OnApplicationPause(bool) and OnMouseUp are found by name at any visibility, as Unity does.
+    // Awake, OnEnable, Start (also as IEnumerator), FixedUpdate, Update, LateUpdate, OnApplicationQuit,
+    // OnApplicationPause(bool) and OnMouseUp are found by name at any visibility, as Unity does.
     public class MonoBehaviour : Behaviour
     {
         internal bool _awoken, _onEnabled, _started;
         internal Action _fixedUpdate, _update, _lateUpdate;
-
-        public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
     }
 
     public sealed class SerializeField : Attribute { }

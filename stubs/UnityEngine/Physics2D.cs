@@ -1,6 +1,7 @@
 // Stand-in for Unity's 2D physics (no Unity here), a plain one: dynamic bodies fall under gravity and move by their
-// velocity; their circle colliders come to rest on static, solid box and circle colliders met from above (friction stops
-// them there); IgnoreLayerCollision decides which layers meet; OverlapCircleAll finds colliders, triggers included.
+// velocity; their circle colliders come to rest on static (no body), solid box and circle colliders met from above
+// (friction stops them there); IgnoreLayerCollision decides which layers meet; OverlapCircleAll finds colliders,
+// triggers included. Kinematic bodies stay where they are (the game makes a body kinematic only to park it, still).
 // Colliders sit at their object's position (no offset); boxes are axis-aligned (rotation is not applied); no collision
 // or trigger messages are sent.
 using System;
@@ -13,7 +14,7 @@ namespace UnityEngine
         public Vector2 velocity { get; set; }
         public float angularVelocity { get; set; }   // kept; bodies don't turn here
         public float gravityScale { get; set; } = 1f;
-        public bool isKinematic { get; set; }        // moves by its velocity only; a solid for the others
+        public bool isKinematic { get; set; }
         Vector2 _force;
 
         // As Unity's default ForceMode2D.Force on a mass of 1: acts over the next physics step.
@@ -26,18 +27,14 @@ namespace UnityEngine
 
         internal void Step(float dt, List<Collider2D> solids)
         {
-            Vector2 v = velocity;
-            if (!isKinematic)
-            {
-                v += (Physics2D.gravity * gravityScale + _force) * dt;
-                _force = Vector2.zero;
-            }
+            Vector2 v = velocity + (Physics2D.gravity * gravityScale + _force) * dt;
+            _force = Vector2.zero;
             if (v == Vector2.zero) { velocity = v; return; }
             Transform t = transform;
             Vector3 from = t.position;
             Vector2 delta = v * dt, lift = Vector2.zero;
             bool rest = false;
-            if (!isKinematic && solids.Count > 0)
+            if (solids.Count > 0)
                 foreach (CircleCollider2D c in _go.GetComponentsInChildren<CircleCollider2D>())
                 {
                     if (!c.enabled || c.isTrigger || c.attachedRigidbody != this) continue;
@@ -149,20 +146,19 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        public const int AllLayers = -1;
-        public static Vector2 gravity { get; set; } = new Vector2(0f, -9.81f);
+        public static Vector2 gravity { get; } = new Vector2(0f, -9.81f);
         static readonly bool[,] s_Ignore = new bool[32, 32];
 
         // Project setting: kept across Host.Reset.
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        public static void IgnoreLayerCollision(int layer1, int layer2)
         {
-            s_Ignore[layer1, layer2] = ignore;
-            s_Ignore[layer2, layer1] = ignore;
+            s_Ignore[layer1, layer2] = true;
+            s_Ignore[layer2, layer1] = true;
         }
 
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2) => s_Ignore[layer1 & 31, layer2 & 31];
+        public static bool GetIgnoreLayerCollision(int layer1, int layer2) => s_Ignore[layer1, layer2];
 
-        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = AllLayers)
+        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask)
         {
             List<Collider2D> hits = new List<Collider2D>();
             foreach (Collider2D c in Engine.Colliders)
@@ -178,14 +174,13 @@ namespace UnityEngine
             foreach (Collider2D c in Engine.Colliders)
             {
                 if (!Live(c) || c.isTrigger) continue;
-                Rigidbody2D rb = c.attachedRigidbody;
-                if (rb == null || rb.isKinematic) solids.Add(c);
+                if (c.attachedRigidbody == null) solids.Add(c);
             }
             int n = Engine.Bodies.Count;
             for (int i = 0; i < n; i++)
             {
                 Rigidbody2D rb = Engine.Bodies[i];
-                if (!rb._destroyed && rb._go.activeInHierarchy) rb.Step(dt, solids);
+                if (!rb.isKinematic && rb._go.activeInHierarchy) rb.Step(dt, solids);
             }
         }
     }

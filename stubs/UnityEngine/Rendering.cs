@@ -1,5 +1,5 @@
 // Stand-in for Unity's screen, input, camera, rendering, animation and audio (no Unity here): nothing is drawn or
-// heard; each component remembers what it was asked (sprite, colour, the clip or state playing, the sound).
+// heard; each component remembers what it was asked (sprite, colour, the clip playing, how many sounds).
 
 namespace UnityEngine
 {
@@ -20,18 +20,14 @@ namespace UnityEngine
     {
         static Camera s_Main;
 
-        internal override void Attached() => Engine.Cameras.Add(this);
-
-        // The first enabled camera on an active object; when there is none, a "Main Camera" at (0, 0, -10) is made.
+        // Scenes are not written: the first call makes a "Main Camera" at (0, 0, -10) (again after Host.Reset).
         public static Camera main
         {
             get
             {
-                if (s_Main != null && s_Main.isActiveAndEnabled) return s_Main;
-                s_Main = Engine.Cameras.Find(c => !c._destroyed && c.isActiveAndEnabled);
                 if (s_Main == null)
                 {
-                    GameObject go = new GameObject("Main Camera") { tag = "MainCamera" };
+                    GameObject go = new GameObject("Main Camera");
                     go.transform.position = new Vector3(0, 0, -10);
                     s_Main = go.AddComponent<Camera>();
                 }
@@ -55,7 +51,7 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Material(Shader shader) { name = shader?.name ?? ""; }
+        public Material(Shader shader) { name = shader.name; }
     }
 
     public sealed class SpriteRenderer : Component
@@ -70,7 +66,6 @@ namespace UnityEngine
         string _playing;
 
         public bool isPlaying => _playing != null;
-        public bool IsPlaying(string name) => _playing == name;
         public bool Play() => Play("");
         public bool Play(string animation) { _playing = animation; return true; }
         public void Stop(string name) { if (_playing == name) _playing = null; }
@@ -78,9 +73,7 @@ namespace UnityEngine
 
     public sealed class Animator : Behaviour
     {
-        public string playingState { get; private set; }   // not Unity's: the state Play was last asked for
-
-        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { playingState = stateName; }
+        public void Play(string stateName, int layer, float normalizedTime) { }
     }
 
     public sealed class AudioClip : Object
@@ -91,15 +84,9 @@ namespace UnityEngine
     // Plays nothing.
     public sealed class AudioSource : Behaviour
     {
-        // Not Unity's: the last clip asked to play, and how many times one was.
-        public AudioClip lastPlayed { get; private set; }
+        // Not Unity's: how many clips it was asked to play.
         public int playCount { get; private set; }
 
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
-        {
-            if (clip == null) return;
-            lastPlayed = clip;
-            playCount++;
-        }
+        public void PlayOneShot(AudioClip clip, float volumeScale) { playCount++; }
     }
 }

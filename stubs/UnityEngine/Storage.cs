@@ -32,14 +32,15 @@ namespace UnityEngine
             s_Prefabs[path] = prefab;
         }
 
-        // A registered prefab; a TextAsset from Resources/<path>.json|.txt|.bytes (null when there is no file); else a
-        // blank asset of the type (GameObject, Sprite, AudioClip), named after the path's last part, the same one each time.
+        // A registered prefab; a TextAsset from Resources/<path>.json (the game's one text file); else a blank asset of the
+        // type (GameObject, Sprite, AudioClip), named after the path's last part, the same one each time.
         public static T Load<T>(string path) where T : Object
         {
             Type type = typeof(T);
-            if (type == typeof(TextAsset)) return (T)(Object)ReadText(path);
-            if (type == typeof(GameObject) && s_Prefabs.TryGetValue(path, out GameObject prefab) && prefab != null) return (T)(Object)prefab;
-            if (s_Blanks.TryGetValue((path, type), out Object blank) && blank != null) return (T)blank;
+            if (type == typeof(TextAsset))
+                return (T)(Object)new TextAsset(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", path + ".json")));
+            if (type == typeof(GameObject) && s_Prefabs.TryGetValue(path, out GameObject prefab)) return (T)(Object)prefab;
+            if (s_Blanks.TryGetValue((path, type), out Object blank)) return (T)blank;
             string name = path.Substring(path.LastIndexOf('/') + 1);
             if (type == typeof(GameObject))
             {
@@ -53,17 +54,6 @@ namespace UnityEngine
                 blank.name = name;
             }
             return (T)(s_Blanks[(path, type)] = blank);
-        }
-
-        static TextAsset ReadText(string path)
-        {
-            foreach (string ext in new[] { ".json", ".txt", ".bytes" })
-            {
-                string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ext);
-                if (File.Exists(file))
-                    return new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
-            }
-            return null;
         }
     }
 
@@ -103,7 +93,6 @@ namespace UnityEngine
 
         public static void SetInt(string key, int value) { Remove(key); S.Ints[key] = value; Save(); }
         public static void SetString(string key, string value) { Remove(key); S.Strings[key] = value ?? ""; Save(); }
-        public static void DeleteAll() { s_Store = new Store(); s_File = FilePath; Save(); }
 
         static void Remove(string key) { S.Ints.Remove(key); S.Strings.Remove(key); }
 
@@ -143,6 +132,5 @@ namespace UnityEngine
     public static class Debug
     {
         public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
-        public static void LogException(Exception exception) { Console.Error.WriteLine(exception); }
     }
 }

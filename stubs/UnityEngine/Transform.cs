@@ -51,7 +51,7 @@ namespace UnityEngine
         public void Translate(Vector3 translation, Space relativeTo = Space.Self) =>
             position += relativeTo == Space.World ? translation : rotation * translation;
 
-        public Transform parent { get => _parent; set => SetParent(value, true); }
+        public Transform parent => _parent;
 
         public int childCount => _children.Count;
         public Transform GetChild(int index) => _children[index];
