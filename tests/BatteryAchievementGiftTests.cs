@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class BatteryAchievementGiftTests : GameTest
@@ -12,11 +11,6 @@ public class BatteryAchievementGiftTests : GameTest
     {
         GameObject go = Host.FindPath(path);
         return go != null && go.activeInHierarchy;
-    }
-
-    static bool Interactable(string path)
-    {
-        return Host.FindPath(path).GetComponent<Button>().interactable;
     }
 
     [Fact]
@@ -156,7 +150,7 @@ public class BatteryAchievementGiftTests : GameTest
         Assert.NotEqual("19990101", GameDataUtils.giftDateTime);
         Assert.False(GameDataUtils.hasGoneGift);
         Assert.Equal("X600", Text("UIGameGift/Grid/GameGiftItem/BG/Text"));
-        Assert.Equal(GameController._instance._mapRoot.gameGiftTime, Text("UIGameGift/Panel/TimeText"));
+        Assert.Equal(Map.gameGiftTime, Text("UIGameGift/Panel/TimeText"));
         Assert.Empty(Host.Exceptions);
     }
 

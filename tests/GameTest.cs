@@ -3,6 +3,7 @@ using System;
 using System.IO;
 using System.Text;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -20,6 +21,16 @@ public abstract class GameTest : IDisposable
         Services.Ads.VideoReady = true;
         Services.Store.Paying = false;
         Services.ServiceLog.Take();
+    }
+
+    protected static MapRoot Map
+    {
+        get { return GameController._instance._mapRoot; }
+    }
+
+    protected static bool Interactable(string path)
+    {
+        return Host.FindPath(path).GetComponent<Button>().interactable;
     }
 
     protected void Start()

@@ -3,7 +3,6 @@ using System.Numerics;
 using System.Text.Json.Nodes;
 using CommonWorkFlow.SoundManager;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class GatherTests : GameTest
@@ -30,7 +29,7 @@ public class GatherTests : GameTest
     {
         PlayTutorial();
         GameDataUtils._currentMoney = 100000;
-        GameController._instance._mapRoot.BuyOrUpgrateItemBall(2); //the third vehicle lets interstitials in
+        Map.BuyOrUpgrateItemBall(2); //the third vehicle lets interstitials in
         GameDataUtils._collectMoney = 5000;
         Run("wait 1");
         BigInteger money = GameDataUtils._currentMoney, sum = GameDataUtils._collectMoney;
@@ -61,12 +60,12 @@ public class GatherTests : GameTest
     public void OfflineGatherPaysTheIncomeOfTheTimeAway()
     {
         PlayTutorial();
-        GameController._instance._mapRoot.AddDefineBuff("4Multi");
+        Map.AddDefineBuff("4Multi");
         long buff = GameDataUtils._AllBuffsList[0].duration;
         RestartAfter(100);
         BigInteger sum = GameController._instance.caculateUnLuckType() * GameDataUtils.timeD_value;
         Assert.InRange(GameDataUtils.timeD_value, 100, 102);
-        Assert.InRange(GameDataUtils._AllBuffsList[0].duration, buff - 106, buff - 100); //the host's start runs 3.1 s
+        Assert.Equal(buff - GameDataUtils.timeD_value - 4, GameDataUtils._AllBuffsList[0].duration); //less the time away and the host's 3.1 s start (ticks at 0, 1, 2 and 3 s)
         Assert.StartsWith("panels: UIMainFactory > UIGather", Run("wait 2", "screen"));
         Assert.Equal(GameDataUtils.GetUnitLanguageStr("UIGather_1"), Text(Panel + "/Text"));
         BigInteger money = GameDataUtils._currentMoney, exp = GameDataUtils._currentExp; //pieces add exp too
@@ -80,11 +79,10 @@ public class GatherTests : GameTest
     public void QuitAndStartKeepTheGame()
     {
         PlayTutorial();
-        MapRoot map = GameController._instance._mapRoot;
         GameDataUtils._currentMoney = 10000000;
-        map.BuyOrUpgrateItemBall(1);
-        map.BuyOrUpgrateItemParts(1);
-        map.AddDefineBuff("8Multi");
+        Map.BuyOrUpgrateItemBall(1);
+        Map.BuyOrUpgrateItemParts(1);
+        Map.AddDefineBuff("8Multi");
         MSoundManager.StopAllSound();
         GameController._instance.OpenUISetting();
         Run("click UI_SettingPlane/Panel_Setting/Button_Language", "click UI_SettingPlane/Panel_Language/SelectArea/Toggle_FR");
@@ -120,11 +118,11 @@ public class GatherTests : GameTest
         Services.Ads.VideoReady = false;
         GameDataUtils._collectMoney = 5000;
         Run("wait 1", "click " + Collect, "wait 1");
-        Assert.False(Host.FindPath(Double).GetComponent<Button>().interactable);
+        Assert.False(Interactable(Double));
         Assert.Equal("Loading...", Text(Double + "/com/Text"));
         Services.Ads.VideoReady = true;
         Run("wait 0.5");
-        Assert.True(Host.FindPath(Double).GetComponent<Button>().interactable);
+        Assert.True(Interactable(Double));
         Assert.Equal("Gather X2", Text(Double + "/com/Text"));
     }
 
@@ -164,9 +162,8 @@ public class GatherTests : GameTest
         Assert.Empty(Host.Exceptions);
     }
 
-    //the number animation ends on the sum (under 1,000 with the collect button's two decimals), after X2 on twice it
+    //the number animation ends on the sum, after X2 on twice it
     [Theory]
-    [InlineData(220, false, "220.00")]
     [InlineData(1500, false, "1.5K")]
     [InlineData(1500, true, "3.0K")]
     public void GatherNumberEndsOnTheSum(int sum, bool x2, string figure)

@@ -9,11 +9,6 @@ public class ProductionTests : GameTest
     const string FirstVehicle = Vehicle + "/Panel_Settings/Viewport/Content/UIBallOptionItem0/Button";
     const string Gather = "UIGather/Panel_Gather/Button_Gather";
 
-    static MapRoot Map
-    {
-        get { return GameController._instance._mapRoot; }
-    }
-
     // the cars in play (the pooled ones wait far off)
     static List<ProductsBall> Cars()
     {
@@ -69,7 +64,7 @@ public class ProductionTests : GameTest
         // a car each 3 s, nine pieces of 11
         Assert.InRange((int)collected, 18 * 99, 20 * 99);
         Assert.Equal(GameDataUtils.getUnitOnePointString(collected, 2), Text(Collect + "/Text_Money"));
-        Assert.True(Host.FindPath(Collect).GetComponent<Button>().interactable);
+        Assert.True(Interactable(Collect));
         Run("wait 60");
         Assert.True(GameDataUtils._collectMoney > collected);
         Assert.Empty(Host.Exceptions);

@@ -38,7 +38,7 @@ public class ShopSettingsTests : GameTest
         Run("click " + Group + "Settings/Button_Settings", "wait 1", "click " + NoAds, "wait 1");
         Assert.True(GameDataUtils.removeAds);
         Assert.Equal("Gained", Text(NoAds + "/Text"));
-        Assert.False(Find(NoAds).GetComponent<Button>().interactable);
+        Assert.False(Interactable(NoAds));
         int interstitials = Services.Ads.InterstitialsShown;
         SDKSupervisorDemo._ins.ShowADS(ADType.Custom, 0, null);
         SDKSupervisorDemo._ins.ShowADS(ADType.Banner, 0, null);
@@ -81,10 +81,10 @@ public class ShopSettingsTests : GameTest
             Assert.Equal(GameDataUtils._ShopOptionData[i]._mlebel == "20", Find(ShopRows + i).activeSelf);
         Services.Ads.VideoReady = false;
         CEventMonitor<CEventObj>.DisPatchEvent("ShopCustonScrollCtrl");
-        Assert.False(Find(ShopRows + "1/Button").GetComponent<Button>().interactable);
+        Assert.False(Interactable(ShopRows + "1/Button"));
         Services.Ads.VideoReady = true;
         Run("wait 2.1");
-        Assert.True(Find(ShopRows + "1/Button").GetComponent<Button>().interactable);
+        Assert.True(Interactable(ShopRows + "1/Button"));
     }
 
     [Fact]
@@ -120,9 +120,9 @@ public class ShopSettingsTests : GameTest
         Run("wait 2.1", "click " + Group + "Boost/Button_Settings", "wait 1", "click " + BoostRows + "0/Button");
         Assert.Equal(290, GameDataUtils._currentDiamond);
         Assert.Equal(0, GameDataUtils._AllBuffsList[1].Multi);
-        Assert.False(Find(BoostRows + "0/Button").GetComponent<Button>().interactable);
+        Assert.False(Interactable(BoostRows + "0/Button"));
         Run("click " + Group + "Shop/Button_Settings", "wait 1", "click " + ShopRows + "1/Button");
-        Assert.True(Find(BoostRows + "0/Button").GetComponent<Button>().interactable);
+        Assert.True(Interactable(BoostRows + "0/Button"));
     }
 
     [Fact]

@@ -9,8 +9,6 @@ public class TruckBuffCameraTests : GameTest
     const string Load = "click UITruckPanel/Panel/Button_Load";
     const string SpIcon = "UIMainFactory/RandomEventSP";
 
-    static MapRoot Map => GameController._instance._mapRoot;
-
     // the truck's 8-hour trip, cut short
     static void Arrive()
     {
@@ -51,7 +49,7 @@ public class TruckBuffCameraTests : GameTest
         for (int i = 0; i < 6; i++) Run(Load, "wait 0.1");
         Assert.Equal(5, GameDataUtils._AllBuffsList[4].mlevel);
         Assert.Equal("5/5", Text("UITruckPanel/Panel/Button_Load/Text"));
-        Assert.False(Host.FindPath("UITruckPanel/Panel/Button_Load").GetComponent<Button>().interactable);
+        Assert.False(Interactable("UITruckPanel/Panel/Button_Load"));
 
         Arrive();
         Run("click UITruckPanel/Panel/Button_Claim", "click UITruckPanel/Panel/Button_Close", "wait 2");
@@ -77,7 +75,7 @@ public class TruckBuffCameraTests : GameTest
         Run("click UIRandomEventSP/Panel/Button", "wait 2");
         Assert.Equal("Firepower", GameDataUtils._AllBuffsList[3].StrID);
         Assert.Equal(2f, Time.timeScale);
-        Assert.Equal(0.1f, Map.transform.Find("DPlateing").GetComponent<DPlateing>().Speed);
+        Assert.Equal(0.1f, Map.DPlateing.Speed);
         int left = int.Parse(Text("UIMainFactory/MultipleList/Buff2/Time"));
         Assert.InRange(left, 20, 29);
 
@@ -85,7 +83,7 @@ public class TruckBuffCameraTests : GameTest
         Assert.Equal(0, GameDataUtils._AllBuffsList[3].duration);
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(GameDataUtils._currentPartDatas[0]._mPartData, GameDataUtils.LoopCreateBallTime);
-        Assert.Equal(GameDataUtils._currentPartDatas[3]._mPartData, Map.transform.Find("DPlateing").GetComponent<DPlateing>().Speed);
+        Assert.Equal(GameDataUtils._currentPartDatas[3]._mPartData, Map.DPlateing.Speed);
         Assert.False(Host.FindPath("UIMainFactory/MultipleList/Buff2").activeSelf);
         Assert.Empty(Host.Exceptions);
     }
