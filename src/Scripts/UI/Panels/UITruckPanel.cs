@@ -3,11 +3,10 @@ using CommonWorkFlow.UIBase;
 using UnityEngine;
 using UnityEngine.UI;
 
-// The truck: each load (a rewarded video, up to 5) unmasks one more award and starts or continues the 8-hour trip;
+// The truck: each load (a rewarded video) unmasks the next award (as many loads as awards) and starts or continues the 8-hour trip;
 // once it has arrived (isGainTruck), claim grants the unmasked awards and empties the truck.
 public class UITruckPanel : BaseView
 {
-    private const int MaxLoad = 5;
     private TruckAwardItem[] _awards;
     private Text _title, _timeText, _loadText, _claimText;
     private Button _loadBtn, _claimBtn;
@@ -50,8 +49,8 @@ public class UITruckPanel : BaseView
             _timeText.text = GameDataUtils.GetUnitLanguageStr("ARRIVE");
         else
             _timeText.text = level > 0 ? _mapRoot.truckDuration : string.Empty;
-        _loadText.text = level + "/" + MaxLoad;
-        _loadBtn.interactable = !_mapRoot.isGainTruck && level < MaxLoad && SDKSupervisorDemo._ins.HasVideoADS;
+        _loadText.text = level + "/" + _awards.Length;
+        _loadBtn.interactable = !_mapRoot.isGainTruck && level < _awards.Length && SDKSupervisorDemo._ins.HasVideoADS;
         _claimBtn.gameObject.SetActive(_mapRoot.isGainTruck);
     }
 
