@@ -10,8 +10,11 @@ using Xunit;
 
 public abstract class GameTest : IDisposable
 {
-    protected const string Vehicle = "UIMainFactory/UIRL/CommodityPanelGroup/Vehicle";
+    protected const string Tabs = "UIMainFactory/UIRL/CommodityPanelGroup/";
+    protected const string Vehicle = Tabs + "Vehicle";
+    protected const string FirstVehicle = Vehicle + "/Panel_Settings/Viewport/Content/UIBallOptionItem0/Button";
     protected const string Collect = "UIMainFactory/UITop/TopPanle/Button_Collect";
+    protected const string Gather = "UIGather/Panel_Gather/Button_Gather";
     readonly string _saveFolder = Path.Combine(Path.GetTempPath(), "IdleFactoryTests", Guid.NewGuid().ToString("N"));
 
     protected GameTest()
@@ -68,10 +71,8 @@ public abstract class GameTest : IDisposable
     protected void PlayTutorial()
     {
         Start();
-        Run("wait 2", "click " + Vehicle + "/Button_Settings", "wait 1",
-            "click " + Vehicle + "/Panel_Settings/Viewport/Content/UIBallOptionItem0/Button", "wait 8",
-            "tap BigProject(Clone)", "wait 5", "click " + Collect, "wait 1",
-            "click UIGather/Panel_Gather/Button_Gather", "wait 3");
+        Run("wait 2", "click " + Vehicle + "/Button_Settings", "wait 1", "click " + FirstVehicle, "wait 8",
+            "tap BigProject(Clone)", "wait 5", "click " + Collect, "wait 1", "click " + Gather, "wait 3");
     }
 
     public void Dispose()

@@ -51,7 +51,7 @@ public class GatherTests : GameTest
     {
         PlayTutorial();
         GameDataUtils._collectMoney = 5000;
-        string log = Run("wait 1", "click " + Collect, "wait 2", "click " + Panel + "/Button_Gather", "wait 1", "log");
+        string log = Run("wait 1", "click " + Collect, "wait 2", "click " + Gather, "wait 1", "log");
         Assert.DoesNotContain("Ads interstitial", log);
         Assert.Contains("Gather_x1Click_Ads:1", log);
     }
@@ -69,7 +69,7 @@ public class GatherTests : GameTest
         Assert.StartsWith("panels: UIMainFactory > UIGather", Run("wait 2", "screen"));
         Assert.Equal(GameDataUtils.GetUnitLanguageStr("UIGather_1"), Text(Panel + "/Text"));
         BigInteger money = GameDataUtils._currentMoney, exp = GameDataUtils._currentExp; //pieces add exp too
-        Run("click " + Panel + "/Button_Gather");
+        Run("click " + Gather);
         Assert.Equal(money + sum, GameDataUtils._currentMoney);
         Assert.Equal(exp + sum, GameDataUtils._currentExp);
         Assert.Empty(Host.Exceptions);
@@ -154,7 +154,7 @@ public class GatherTests : GameTest
         BigInteger money = GameDataUtils._currentMoney;
         GameController._instance.OpenUIGather(7200);
         Assert.Equal("7.2K", Text(Panel + "/Money"));
-        Assert.False(Host.FindPath(Panel + "/Button_Gather").activeSelf);
+        Assert.False(Host.FindPath(Gather).activeSelf);
         Assert.Equal("Done!", Text(Panel + "/Button_GatherFastOnly/com/Text"));
         Run("log", "click " + Panel + "/Button_GatherFastOnly", "wait 1");
         Assert.Equal(money + 7200, GameDataUtils._currentMoney);

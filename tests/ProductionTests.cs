@@ -6,9 +6,6 @@ using Xunit;
 
 public class ProductionTests : GameTest
 {
-    const string FirstVehicle = Vehicle + "/Panel_Settings/Viewport/Content/UIBallOptionItem0/Button";
-    const string Gather = "UIGather/Panel_Gather/Button_Gather";
-
     // the cars in play (the pooled ones wait far off)
     static List<ProductsBall> Cars()
     {

@@ -6,10 +6,9 @@ using Xunit;
 
 public class ShopSettingsTests : GameTest
 {
-    const string Group = "UIMainFactory/UIRL/CommodityPanelGroup/";
-    const string ShopRows = Group + "Shop/Panel_Settings/Viewport/Content/UIShopOptionItem";
-    const string NoAds = Group + "Settings/Panel_Settings/Viewport/Content/UISettingsOptionItem0/Button";
-    const string BoostRows = Group + "Boost/Panel_Settings/Viewport/Content/UIBoostOptionItem";
+    const string ShopRows = Tabs + "Shop/Panel_Settings/Viewport/Content/UIShopOptionItem";
+    const string NoAds = Tabs + "Settings/Panel_Settings/Viewport/Content/UISettingsOptionItem0/Button";
+    const string BoostRows = Tabs + "Boost/Panel_Settings/Viewport/Content/UIBoostOptionItem";
     const string Gems = "UIMainFactory/UITop/TopPanle/GemCount/Panel_Count/Text_Count";
     const string Plane = "UI_SettingPlane/";
 
@@ -22,7 +21,7 @@ public class ShopSettingsTests : GameTest
     {
         PlayTutorial();
         float before = GameDataUtils._currentDiamond;
-        Run("click " + Group + "Shop/Button_Settings", "wait 1", "click " + ShopRows + "1/Button");
+        Run("click " + Tabs + "Shop/Button_Settings", "wait 1", "click " + ShopRows + "1/Button");
         Assert.Empty(Host.Exceptions);
         Assert.Equal(before + 20, GameDataUtils._currentDiamond);
         Assert.Equal((before + 20).ToString(), Text(Gems));
@@ -35,7 +34,7 @@ public class ShopSettingsTests : GameTest
     {
         PlayTutorial();
         Services.Store.Paying = true;
-        Run("click " + Group + "Settings/Button_Settings", "wait 1", "click " + NoAds, "wait 1");
+        Run("click " + Tabs + "Settings/Button_Settings", "wait 1", "click " + NoAds, "wait 1");
         Assert.True(GameDataUtils.removeAds);
         Assert.Equal("Gained", Text(NoAds + "/Text"));
         Assert.False(Interactable(NoAds));
@@ -61,7 +60,7 @@ public class ShopSettingsTests : GameTest
     {
         PlayTutorial();
         float before = GameDataUtils._currentDiamond;
-        Run("click " + Group + "Settings/Button_Settings", "wait 1", "click " + NoAds, "wait 1");
+        Run("click " + Tabs + "Settings/Button_Settings", "wait 1", "click " + NoAds, "wait 1");
         foreach (int row in new[] { 0, 2, 3, 4, 5, 6, 7, 8, 9 })
             ShopRow(row).OnBtnClick();
         string log = Run("wait 1", "log");
@@ -92,7 +91,7 @@ public class ShopSettingsTests : GameTest
     {
         PlayTutorial();
         GameDataUtils._currentDiamond = 1000;
-        Run("wait 2.1", "click " + Group + "Boost/Button_Settings", "wait 1", "click " + BoostRows + "0/Button", "wait 1");
+        Run("wait 2.1", "click " + Tabs + "Boost/Button_Settings", "wait 1", "click " + BoostRows + "0/Button", "wait 1");
         Assert.Empty(Host.Exceptions);
         Assert.Equal(700, GameDataUtils._currentDiamond);
         Assert.Equal("700", Text(Gems));
@@ -106,7 +105,7 @@ public class ShopSettingsTests : GameTest
     {
         PlayTutorial();
         GameDataUtils._currentDiamond = 1100;
-        Run("wait 2.1", "click " + Group + "Boost/Button_Settings", "wait 1",
+        Run("wait 2.1", "click " + Tabs + "Boost/Button_Settings", "wait 1",
             "click " + BoostRows + "1/Button", "click " + BoostRows + "0/Button", "wait 1");
         Assert.Equal(0, GameDataUtils._currentDiamond);
         Assert.Equal(12, GameDataUtils._AllBuffsList[1].Multi);
@@ -117,11 +116,11 @@ public class ShopSettingsTests : GameTest
     {
         PlayTutorial();
         GameDataUtils._currentDiamond = 290;
-        Run("wait 2.1", "click " + Group + "Boost/Button_Settings", "wait 1", "click " + BoostRows + "0/Button");
+        Run("wait 2.1", "click " + Tabs + "Boost/Button_Settings", "wait 1", "click " + BoostRows + "0/Button");
         Assert.Equal(290, GameDataUtils._currentDiamond);
         Assert.Equal(0, GameDataUtils._AllBuffsList[1].Multi);
         Assert.False(Interactable(BoostRows + "0/Button"));
-        Run("click " + Group + "Shop/Button_Settings", "wait 1", "click " + ShopRows + "1/Button");
+        Run("click " + Tabs + "Shop/Button_Settings", "wait 1", "click " + ShopRows + "1/Button");
         Assert.True(Interactable(BoostRows + "0/Button"));
     }
 
@@ -153,8 +152,8 @@ public class ShopSettingsTests : GameTest
         Run("click " + Plane + "Panel_Setting/Button_Language", "click " + Plane + "Panel_Language/SelectArea/Toggle_FR", "wait 1", "click " + Plane + "Button_Close", "wait 1");
         Assert.Empty(Host.Exceptions);
         Assert.Equal("FR", PlayerPrefs.GetString("mLanguage"));
-        Assert.Equal("Boutique", Text(Group + "Shop/Button_Settings/Text_Title"));
-        Assert.Equal("Véhicules", Text(Group + "Vehicle/Button_Settings/Text_Title"));
+        Assert.Equal("Boutique", Text(Tabs + "Shop/Button_Settings/Text_Title"));
+        Assert.Equal("Véhicules", Text(Vehicle + "/Button_Settings/Text_Title"));
         Assert.Equal("Récolter", Text(Collect + "/Text_Collet"));
         Assert.Equal("Boost de revenus permanent", Text(BoostRows + "0/Text_Second"));
         Assert.StartsWith("panels: UIMainFactory\n", Run("screen"));

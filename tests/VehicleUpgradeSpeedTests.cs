@@ -7,7 +7,6 @@ using static GameDataUtils;
 // Jobs 6, 7, 8: vehicles, machine upgrades, speed up.
 public class VehicleUpgradeSpeedTests : GameTest
 {
-    const string Tabs = "UIMainFactory/UIRL/CommodityPanelGroup/";
     const string Ball = Tabs + "Vehicle/Panel_Settings/Viewport/Content/UIBallOptionItem";
     const string Part = Tabs + "Upgrades/Panel_Settings/Viewport/Content/UIPartsOptionItem";
     const string SpeedUp = "click UIMainFactory/QuckClickBtn/ClickBtn";
