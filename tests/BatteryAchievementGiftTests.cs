@@ -9,8 +9,7 @@ public class BatteryAchievementGiftTests : GameTest
 
     static bool Active(string path)
     {
-        GameObject go = Host.FindPath(path);
-        return go != null && go.activeInHierarchy;
+        return Host.FindPath(path).activeInHierarchy;
     }
 
     [Fact]

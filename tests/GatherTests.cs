@@ -96,7 +96,8 @@ public class GatherTests : GameTest
         Assert.Equal(8, GameDataUtils._AllBuffsList[0].Multi);
         Assert.False(GameDataUtils.IsinGuidance);
         Assert.False(MSoundManager.isAllVolumeOn());
-        Assert.Equal("Véhicules", Run("wait 1", "text " + Vehicle + "/Button_Settings/Text_Title").TrimEnd());
+        Run("wait 1");
+        Assert.Equal("Véhicules", Text(Vehicle + "/Button_Settings/Text_Title"));
         Assert.Empty(Host.Exceptions);
     }
 

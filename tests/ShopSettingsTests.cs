@@ -12,9 +12,7 @@ public class ShopSettingsTests : GameTest
     const string Gems = "UIMainFactory/UITop/TopPanle/GemCount/Panel_Count/Text_Count";
     const string Plane = "UI_SettingPlane/";
 
-    static GameObject Find(string path) => Host.FindPath(path);
-
-    static UIShopOptionItem ShopRow(int i) => Find(ShopRows + i).GetComponent<UIShopOptionItem>();
+    static UIShopOptionItem ShopRow(int i) => Host.FindPath(ShopRows + i).GetComponent<UIShopOptionItem>();
 
     [Fact]
     public void FreeGemRowGivesTwentyDiamondsByVideoWithTheGemAnimation()
@@ -25,7 +23,7 @@ public class ShopSettingsTests : GameTest
         Assert.Empty(Host.Exceptions);
         Assert.Equal(before + 20, GameDataUtils._currentDiamond);
         Assert.Equal((before + 20).ToString(), Text(Gems));
-        Assert.True(Find("UIMainFactory/CoinAnimation/Gems").activeSelf);
+        Assert.True(Host.FindPath("UIMainFactory/CoinAnimation/Gems").activeSelf);
         Assert.Contains("Ads video", Run("log"));
     }
 
@@ -77,7 +75,7 @@ public class ShopSettingsTests : GameTest
     {
         PlayTutorial();
         for (int i = 0; i < GameDataUtils._ShopOptionData.Count; i++)
-            Assert.Equal(GameDataUtils._ShopOptionData[i]._mlebel == "20", Find(ShopRows + i).activeSelf);
+            Assert.Equal(GameDataUtils._ShopOptionData[i]._mlebel == "20", Host.FindPath(ShopRows + i).activeSelf);
         Services.Ads.VideoReady = false;
         CEventMonitor<CEventObj>.DisPatchEvent("ShopCustonScrollCtrl");
         Assert.False(Interactable(ShopRows + "1/Button"));
@@ -130,9 +128,9 @@ public class ShopSettingsTests : GameTest
         PlayTutorial();
         Run("click UIMainFactory/UITop/TopPanle/Button_Setting", "wait 1", "click " + Plane + "Panel_Setting/Button_Sound");
         Assert.False(MSoundManager.isAllVolumeOn());
-        Assert.True(Find(Plane + "Panel_Setting/Button_Sound/Icon_1").activeSelf);
+        Assert.True(Host.FindPath(Plane + "Panel_Setting/Button_Sound/Icon_1").activeSelf);
         Run("click " + Plane + "Button_Close", "wait 1");
-        AudioSource source = Find("MSoundManager").GetComponent<AudioSource>();
+        AudioSource source = Host.FindPath("MSoundManager").GetComponent<AudioSource>();
         int played = source.playCount;
         Run("wait 20");
         Assert.Equal(played, source.playCount);
@@ -140,7 +138,7 @@ public class ShopSettingsTests : GameTest
         Run("wait 1", "click UIMainFactory/UITop/TopPanle/Button_Setting", "wait 1");
         Assert.Empty(Host.Exceptions);
         Assert.False(MSoundManager.isAllVolumeOn());
-        Assert.False(Find(Plane + "Panel_Setting/Button_Sound/Icon").activeSelf);
+        Assert.False(Host.FindPath(Plane + "Panel_Setting/Button_Sound/Icon").activeSelf);
     }
 
     [Fact]
@@ -148,7 +146,7 @@ public class ShopSettingsTests : GameTest
     {
         PlayTutorial();
         Run("click UIMainFactory/UITop/TopPanle/Button_Setting", "wait 1");
-        Assert.True(Find(Plane + "Panel_Language/SelectArea/Toggle_EN").GetComponent<Toggle>().isOn);
+        Assert.True(Host.FindPath(Plane + "Panel_Language/SelectArea/Toggle_EN").GetComponent<Toggle>().isOn);
         Run("click " + Plane + "Panel_Setting/Button_Language", "click " + Plane + "Panel_Language/SelectArea/Toggle_FR", "wait 1", "click " + Plane + "Button_Close", "wait 1");
         Assert.Empty(Host.Exceptions);
         Assert.Equal("FR", PlayerPrefs.GetString("mLanguage"));
@@ -159,8 +157,8 @@ public class ShopSettingsTests : GameTest
         Assert.StartsWith("panels: UIMainFactory\n", Run("screen"));
         Restart();
         Run("wait 1", "click UIMainFactory/UITop/TopPanle/Button_Setting", "wait 1");
-        Assert.True(Find(Plane + "Panel_Language/SelectArea/Toggle_FR").GetComponent<Toggle>().isOn);
-        Assert.False(Find(Plane + "Panel_Language/SelectArea/Toggle_EN").GetComponent<Toggle>().isOn);
+        Assert.True(Host.FindPath(Plane + "Panel_Language/SelectArea/Toggle_FR").GetComponent<Toggle>().isOn);
+        Assert.False(Host.FindPath(Plane + "Panel_Language/SelectArea/Toggle_EN").GetComponent<Toggle>().isOn);
         Assert.Equal("Paramètres", Text(Plane + "Panel_Setting/Title"));
     }
 }

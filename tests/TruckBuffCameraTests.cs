@@ -67,8 +67,7 @@ public class TruckBuffCameraTests : GameTest
         GameDataUtils.randomFreetime = 2;
         Run("wait 60");
         Assert.True(Host.FindPath(SpIcon).activeSelf);
-        Services.ServiceLog.Take();
-        Run("click " + SpIcon, "wait 1");
+        Run("log", "click " + SpIcon, "wait 1");
         Assert.Contains("Ads video", Services.ServiceLog.Take());
         Assert.Equal("Firepower", Text("UIRandomEventSP/Panel/Title"));
 
@@ -92,9 +91,9 @@ public class TruckBuffCameraTests : GameTest
     public void SpWeightsPickEveryKind()
     {
         PlayTutorial();
-        Services.ServiceLog.Take();
+        Run("log");
         for (int i = 0; i < 200; i++) CEventMonitor<CEventObj>.DisPatchEvent("AppearSpBUff");
-        string log = string.Join("\n", Services.ServiceLog.Take());
+        string log = Run("log");
         for (int kind = 1; kind <= 4; kind++) Assert.Contains("RandomBuff" + kind + "_Appear", log);
         Assert.Empty(Host.Exceptions);
     }
