@@ -6,27 +6,24 @@ using Xunit;
 
 public class ShopSettingsTests : GameTest
 {
-    const string Group = "UIMainFactory/UIRL/CommodityPanelGroup/";
-    const string ShopRows = Group + "Shop/Panel_Settings/Viewport/Content/UIShopOptionItem";
-    const string NoAds = Group + "Settings/Panel_Settings/Viewport/Content/UISettingsOptionItem0/Button";
-    const string BoostRows = Group + "Boost/Panel_Settings/Viewport/Content/UIBoostOptionItem";
+    const string ShopRows = Tabs + "Shop/Panel_Settings/Viewport/Content/UIShopOptionItem";
+    const string NoAds = Tabs + "Settings/Panel_Settings/Viewport/Content/UISettingsOptionItem0/Button";
+    const string BoostRows = Tabs + "Boost/Panel_Settings/Viewport/Content/UIBoostOptionItem";
     const string Gems = "UIMainFactory/UITop/TopPanle/GemCount/Panel_Count/Text_Count";
     const string Plane = "UI_SettingPlane/";
 
-    static GameObject Find(string path) => Host.FindPath(path);
-
-    static UIShopOptionItem ShopRow(int i) => Find(ShopRows + i).GetComponent<UIShopOptionItem>();
+    static UIShopOptionItem ShopRow(int i) => Host.FindPath(ShopRows + i).GetComponent<UIShopOptionItem>();
 
     [Fact]
     public void FreeGemRowGivesTwentyDiamondsByVideoWithTheGemAnimation()
     {
         PlayTutorial();
         float before = GameDataUtils._currentDiamond;
-        Run("click " + Group + "Shop/Button_Settings", "wait 1", "click " + ShopRows + "1/Button");
+        Run("click " + Tabs + "Shop/Button_Settings", "wait 1", "click " + ShopRows + "1/Button");
         Assert.Empty(Host.Exceptions);
         Assert.Equal(before + 20, GameDataUtils._currentDiamond);
         Assert.Equal((before + 20).ToString(), Text(Gems));
-        Assert.True(Find("UIMainFactory/CoinAnimation/Gems").activeSelf);
+        Assert.True(Host.FindPath("UIMainFactory/CoinAnimation/Gems").activeSelf);
         Assert.Contains("Ads video", Run("log"));
     }
 
@@ -35,7 +32,7 @@ public class ShopSettingsTests : GameTest
     {
         PlayTutorial();
         Services.Store.Paying = true;
-        Run("click " + Group + "Settings/Button_Settings", "wait 1", "click " + NoAds, "wait 1");
+        Run("click " + Tabs + "Settings/Button_Settings", "wait 1", "click " + NoAds, "wait 1");
         Assert.True(GameDataUtils.removeAds);
         Assert.Equal("Gained", Text(NoAds + "/Text"));
         Assert.False(Interactable(NoAds));
@@ -61,7 +58,7 @@ public class ShopSettingsTests : GameTest
     {
         PlayTutorial();
         float before = GameDataUtils._currentDiamond;
-        Run("click " + Group + "Settings/Button_Settings", "wait 1", "click " + NoAds, "wait 1");
+        Run("click " + Tabs + "Settings/Button_Settings", "wait 1", "click " + NoAds, "wait 1");
         foreach (int row in new[] { 0, 2, 3, 4, 5, 6, 7, 8, 9 })
             ShopRow(row).OnBtnClick();
         string log = Run("wait 1", "log");
@@ -78,7 +75,7 @@ public class ShopSettingsTests : GameTest
     {
         PlayTutorial();
         for (int i = 0; i < GameDataUtils._ShopOptionData.Count; i++)
-            Assert.Equal(GameDataUtils._ShopOptionData[i]._mlebel == "20", Find(ShopRows + i).activeSelf);
+            Assert.Equal(GameDataUtils._ShopOptionData[i]._mlebel == "20", Host.FindPath(ShopRows + i).activeSelf);
         Services.Ads.VideoReady = false;
         CEventMonitor<CEventObj>.DisPatchEvent("ShopCustonScrollCtrl");
         Assert.False(Interactable(ShopRows + "1/Button"));
@@ -92,7 +89,7 @@ public class ShopSettingsTests : GameTest
     {
         PlayTutorial();
         GameDataUtils._currentDiamond = 1000;
-        Run("wait 2.1", "click " + Group + "Boost/Button_Settings", "wait 1", "click " + BoostRows + "0/Button", "wait 1");
+        Run("wait 2.1", "click " + Tabs + "Boost/Button_Settings", "wait 1", "click " + BoostRows + "0/Button", "wait 1");
         Assert.Empty(Host.Exceptions);
         Assert.Equal(700, GameDataUtils._currentDiamond);
         Assert.Equal("700", Text(Gems));
@@ -106,7 +103,7 @@ public class ShopSettingsTests : GameTest
     {
         PlayTutorial();
         GameDataUtils._currentDiamond = 1100;
-        Run("wait 2.1", "click " + Group + "Boost/Button_Settings", "wait 1",
+        Run("wait 2.1", "click " + Tabs + "Boost/Button_Settings", "wait 1",
             "click " + BoostRows + "1/Button", "click " + BoostRows + "0/Button", "wait 1");
         Assert.Equal(0, GameDataUtils._currentDiamond);
         Assert.Equal(12, GameDataUtils._AllBuffsList[1].Multi);
@@ -117,11 +114,11 @@ public class ShopSettingsTests : GameTest
     {
         PlayTutorial();
         GameDataUtils._currentDiamond = 290;
-        Run("wait 2.1", "click " + Group + "Boost/Button_Settings", "wait 1", "click " + BoostRows + "0/Button");
+        Run("wait 2.1", "click " + Tabs + "Boost/Button_Settings", "wait 1", "click " + BoostRows + "0/Button");
         Assert.Equal(290, GameDataUtils._currentDiamond);
         Assert.Equal(0, GameDataUtils._AllBuffsList[1].Multi);
         Assert.False(Interactable(BoostRows + "0/Button"));
-        Run("click " + Group + "Shop/Button_Settings", "wait 1", "click " + ShopRows + "1/Button");
+        Run("click " + Tabs + "Shop/Button_Settings", "wait 1", "click " + ShopRows + "1/Button");
         Assert.True(Interactable(BoostRows + "0/Button"));
     }
 
@@ -131,9 +128,9 @@ public class ShopSettingsTests : GameTest
         PlayTutorial();
         Run("click UIMainFactory/UITop/TopPanle/Button_Setting", "wait 1", "click " + Plane + "Panel_Setting/Button_Sound");
         Assert.False(MSoundManager.isAllVolumeOn());
-        Assert.True(Find(Plane + "Panel_Setting/Button_Sound/Icon_1").activeSelf);
+        Assert.True(Host.FindPath(Plane + "Panel_Setting/Button_Sound/Icon_1").activeSelf);
         Run("click " + Plane + "Button_Close", "wait 1");
-        AudioSource source = Find("MSoundManager").GetComponent<AudioSource>();
+        AudioSource source = Host.FindPath("MSoundManager").GetComponent<AudioSource>();
         int played = source.playCount;
         Run("wait 20");
         Assert.Equal(played, source.playCount);
@@ -141,7 +138,7 @@ public class ShopSettingsTests : GameTest
         Run("wait 1", "click UIMainFactory/UITop/TopPanle/Button_Setting", "wait 1");
         Assert.Empty(Host.Exceptions);
         Assert.False(MSoundManager.isAllVolumeOn());
-        Assert.False(Find(Plane + "Panel_Setting/Button_Sound/Icon").activeSelf);
+        Assert.False(Host.FindPath(Plane + "Panel_Setting/Button_Sound/Icon").activeSelf);
     }
 
     [Fact]
@@ -149,19 +146,19 @@ public class ShopSettingsTests : GameTest
     {
         PlayTutorial();
         Run("click UIMainFactory/UITop/TopPanle/Button_Setting", "wait 1");
-        Assert.True(Find(Plane + "Panel_Language/SelectArea/Toggle_EN").GetComponent<Toggle>().isOn);
+        Assert.True(Host.FindPath(Plane + "Panel_Language/SelectArea/Toggle_EN").GetComponent<Toggle>().isOn);
         Run("click " + Plane + "Panel_Setting/Button_Language", "click " + Plane + "Panel_Language/SelectArea/Toggle_FR", "wait 1", "click " + Plane + "Button_Close", "wait 1");
         Assert.Empty(Host.Exceptions);
         Assert.Equal("FR", PlayerPrefs.GetString("mLanguage"));
-        Assert.Equal("Boutique", Text(Group + "Shop/Button_Settings/Text_Title"));
-        Assert.Equal("Véhicules", Text(Group + "Vehicle/Button_Settings/Text_Title"));
+        Assert.Equal("Boutique", Text(Tabs + "Shop/Button_Settings/Text_Title"));
+        Assert.Equal("Véhicules", Text(Vehicle + "/Button_Settings/Text_Title"));
         Assert.Equal("Récolter", Text(Collect + "/Text_Collet"));
         Assert.Equal("Boost de revenus permanent", Text(BoostRows + "0/Text_Second"));
         Assert.StartsWith("panels: UIMainFactory\n", Run("screen"));
         Restart();
         Run("wait 1", "click UIMainFactory/UITop/TopPanle/Button_Setting", "wait 1");
-        Assert.True(Find(Plane + "Panel_Language/SelectArea/Toggle_FR").GetComponent<Toggle>().isOn);
-        Assert.False(Find(Plane + "Panel_Language/SelectArea/Toggle_EN").GetComponent<Toggle>().isOn);
+        Assert.True(Host.FindPath(Plane + "Panel_Language/SelectArea/Toggle_FR").GetComponent<Toggle>().isOn);
+        Assert.False(Host.FindPath(Plane + "Panel_Language/SelectArea/Toggle_EN").GetComponent<Toggle>().isOn);
         Assert.Equal("Paramètres", Text(Plane + "Panel_Setting/Title"));
     }
 }
