@@ -101,12 +101,15 @@ namespace UnityEngine
             InitEmpty(c);
             go._components.Add(c);
             c.Attached();
-            if (c is MonoBehaviour b && go.activeInHierarchy)
-            {
-                Wake(b);
-                if (b._enabled && !b._onEnabled && go.activeInHierarchy) Enable(b);
-            }
+            if (c is MonoBehaviour b && go.activeInHierarchy) WakeAndEnable(b);
             return c;
+        }
+
+        // Awake once; then OnEnable when enabled and its object is still active (Awake may have deactivated it).
+        static void WakeAndEnable(MonoBehaviour b)
+        {
+            if (!b._awoken) Wake(b);
+            if (b._enabled && !b._onEnabled && b._go.activeInHierarchy) Enable(b);
         }
 
         static void Wake(MonoBehaviour b)
@@ -139,11 +142,7 @@ namespace UnityEngine
             foreach (Component c in go._components.ToArray())
             {
                 if (!go.activeInHierarchy) return;
-                if (c is MonoBehaviour b && !b._destroyed)
-                {
-                    if (!b._awoken) Wake(b);
-                    if (b._enabled && !b._onEnabled && go.activeInHierarchy) Enable(b);
-                }
+                if (c is MonoBehaviour b && !b._destroyed) WakeAndEnable(b);
             }
             foreach (Transform t in go.transform._children.ToArray())
                 if (t._go._activeSelf && !t._go._destroyed && go.activeInHierarchy) Activate(t._go);
