@@ -84,32 +84,25 @@ namespace UnityEngine
         }
 
         // Scenes are not written: missing children on the path are made (empty, active).
-        public Transform Find(string n)
-        {
-            Transform t = this;
-            foreach (string seg in n.Split('/'))
-            {
-                if (seg.Length == 0) continue;
-                Transform c = t.Child(seg);
-                if (c == null)
-                {
-                    c = new GameObject(seg).transform;
-                    c.Link(t);
-                }
-                t = c;
-            }
-            return t;
-        }
+        public Transform Find(string n) => Walk(n, true);
 
         // The host's lookup: null when a child on the path is missing.
-        internal Transform FindExisting(string path)
+        internal Transform FindExisting(string path) => Walk(path, false);
+
+        Transform Walk(string path, bool make)
         {
             Transform t = this;
             foreach (string seg in path.Split('/'))
             {
                 if (seg.Length == 0) continue;
-                t = t.Child(seg);
-                if (t == null) return null;
+                Transform c = t.Child(seg);
+                if (c == null)
+                {
+                    if (!make) return null;
+                    c = new GameObject(seg).transform;
+                    c.Link(t);
+                }
+                t = c;
             }
             return t;
         }
