@@ -57,8 +57,8 @@ namespace UnityEngine
         }
     }
 
-    // Kept in <Application.persistentDataPath>/PlayerPrefs.json, read on first use (again after the folder changes or
-    // Host.Reset); each Set writes the file.
+    // Kept in <Application.persistentDataPath>/PlayerPrefs.json, read on first use (again after Host.Reset); each Set
+    // writes the file.
     public static class PlayerPrefs
     {
         sealed class Store
@@ -68,23 +68,10 @@ namespace UnityEngine
         }
 
         static Store s_Store;
-        static string s_File;
 
         static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
 
-        static Store S
-        {
-            get
-            {
-                string file = FilePath;
-                if (s_Store == null || s_File != file)
-                {
-                    s_File = file;
-                    s_Store = File.Exists(file) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(file)) ?? new Store() : new Store();
-                }
-                return s_Store;
-            }
-        }
+        static Store S => s_Store ??= File.Exists(FilePath) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(FilePath)) ?? new Store() : new Store();
 
         internal static void Reload() { s_Store = null; }
 
@@ -98,9 +85,8 @@ namespace UnityEngine
 
         public static void Save()
         {
-            Store s = S;
-            Directory.CreateDirectory(Path.GetDirectoryName(s_File));
-            File.WriteAllText(s_File, JsonSerializer.Serialize(s));
+            Directory.CreateDirectory(Application.persistentDataPath);
+            File.WriteAllText(FilePath, JsonSerializer.Serialize(S));
         }
     }
 
