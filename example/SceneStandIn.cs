@@ -157,6 +157,8 @@ public static class SceneStandIn
         t.Find("Achievements/Window/status1").gameObject.SetActive(false);
         // level mode's bar, shown only by OnLevelMode
         t.Find("UITop/UILevelUp").gameObject.SetActive(false);
+        // the random SP icon, shown only by AppearSpBUff
+        t.Find("RandomEventSP").gameObject.SetActive(false);
     }
 
     // UIBattery's three diamonds (8, 10 and 20 at 1, 4 and 7 hours) are inspector fields.
@@ -180,7 +182,10 @@ public static class SceneStandIn
     // Nine language toggles, in UI_SettingPlane's order, in one group (turning one on turns the others off).
     static void SettingPlane()
     {
-        Transform area = Prefab("UI/UI_SettingPlane", "UI_SettingPlane").transform.Find("Panel_Language/SelectArea");
+        Transform root = Prefab("UI/UI_SettingPlane", "UI_SettingPlane").transform;
+        // the sound-off icon, shown only once sound is off (Onshow, OnclickMusic)
+        root.Find("Panel_Setting/Button_Sound/Icon_1").gameObject.SetActive(false);
+        Transform area = root.Find("Panel_Language/SelectArea");
         ToggleGroup group = area.gameObject.AddComponent<ToggleGroup>();
         string[] languages = { "EN", "CN", "FR", "JP", "DE", "KR", "NED", "AR", "RU" };
         for (int i = 0; i < languages.Length; i++)

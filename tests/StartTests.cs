@@ -13,6 +13,7 @@ public class StartTests : GameTest
         Assert.Contains("GemCount/Panel_Count/Text_Count = \"" + GameDataUtils._currentDiamond + "\"", screen);
         Assert.Contains("Vehicle/Button_Settings/Text_Title = \"Vehicle\"", screen);
         Assert.True(GameDataUtils.IsinGuidance);
+        Assert.False(Host.FindPath("UIMainFactory/RandomEventSP").activeSelf);
         Assert.StartsWith("panels: UIMainFactory > GuidanceUICtrl", screen);
     }
 }
