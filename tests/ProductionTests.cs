@@ -110,6 +110,25 @@ public class ProductionTests : GameTest
         Assert.Empty(Host.Exceptions);
     }
 
+    // the disc at rest: a half product on a tooth is marked; one on the teeth's circle halfway between two is not
+    [Fact]
+    public void OnlyTheCrushersTeethMarkHalfProducts()
+    {
+        Start();
+        DPlateing disc = Map.DPlateing;
+        disc.Speed = 0f;
+        disc.CallSpeedChangeOnly();
+        Vector3 centre = disc.transform.position;
+        Vector3 tooth = disc.transform.Find("Teeth").GetChild(0).position;
+        Vector3 between = centre + Quaternion.Euler(0f, 0f, 180f / disc.teethNum) * (tooth - centre);
+        ProductsBall onTooth = PoolManager._ins.DequeueProductForPool(ProductsBallType.Normal, tooth, false);
+        ProductsBall offTooth = PoolManager._ins.DequeueProductForPool(ProductsBallType.Normal, between, false);
+        Run("wait 0.05");
+        Assert.True(onTooth.isHasTrigger);
+        Assert.False(offTooth.isHasTrigger);
+        Assert.Empty(Host.Exceptions);
+    }
+
     // a piece past x 2.5 on the conveyor pays its vehicle's worth x the sum of the buffs' multipliers (1 without), x3 when rare
     [Theory]
     [InlineData(new string[0], false, 1)]

@@ -41,12 +41,16 @@ public class DPlateing : MonoBehaviour
         _teethRoot.localRotation = Quaternion.Euler(0f, 0f, _angle);
     }
 
+    //each active tooth, at its turned place, marks what it touches
     void FixedUpdate()
     {
-        Collider2D[] colliders = Physics2D.OverlapCircleAll(transform.position, Radio + teethSize * 0.5f, 1 << mTriggerLayer);
-        for (int i = 0; i < colliders.Length; i++)
+        for (int t = 0; t < teethNum; t++)
         {
-            colliders[i].transform.parent.GetComponent<NorProductsBall>().SetisHasTrigger(true);
+            Collider2D[] colliders = Physics2D.OverlapCircleAll(_teethRoot.GetChild(t).position, teethSize * 0.5f, 1 << mTriggerLayer);
+            for (int i = 0; i < colliders.Length; i++)
+            {
+                colliders[i].transform.parent.GetComponent<NorProductsBall>().SetisHasTrigger(true);
+            }
         }
     }
 
