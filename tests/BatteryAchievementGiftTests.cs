@@ -13,21 +13,7 @@ public class BatteryAchievementGiftTests : GameTest
     }
 
     [Fact]
-    public void BatteryVideoGivesAnHourOfProfitX2AndTheFirstDiamonds()
-    {
-        PlayTutorial();
-        float diamonds = GameDataUtils._currentDiamond;
-        Run("click UIMainFactory/Battery", "wait 1", "click " + Battery, "wait 1");
-        Assert.Empty(Host.Exceptions);
-        Assert.Equal(2, GameDataUtils._AllBuffsList[2].Multi);
-        Assert.StartsWith("0:59:", Text("UIBattery/Panel/Center/TimeText"));
-        Assert.Equal(diamonds + 8, GameDataUtils._currentDiamond);
-        Assert.Equal("ProfitX2", Text("UIMainFactory/Battery/Window2/Text"));
-        Assert.Equal(Text("UIBattery/Panel/Center/TimeText"), Text("UIMainFactory/Battery/Window2/status0/Text"));
-    }
-
-    [Fact]
-    public void BatteryDiamondsComeAtTheFirstFourthAndSeventhHourThenMax()
+    public void BatteryVideosGiveHoursOfProfitX2DiamondsAtTheFirstFourthAndSeventhThenMax()
     {
         PlayTutorial();
         Run("click UIMainFactory/Battery", "wait 1");
@@ -40,6 +26,10 @@ public class BatteryAchievementGiftTests : GameTest
             gains[i] = (int)(GameDataUtils._currentDiamond - before);
         }
         Assert.Equal(new[] { 8, 0, 0, 10, 0, 0, 20 }, gains);
+        Assert.Equal(2, GameDataUtils._AllBuffsList[2].Multi);
+        Assert.StartsWith("6:59:", Text("UIBattery/Panel/Center/TimeText"));
+        Assert.Equal("ProfitX2", Text("UIMainFactory/Battery/Window2/Text"));
+        Assert.Equal(Text("UIBattery/Panel/Center/TimeText"), Text("UIMainFactory/Battery/Window2/status0/Text"));
         Assert.Equal("MAX", Text(Battery + "/com/Text"));
         Assert.False(Interactable(Battery));
         Assert.Empty(Host.Exceptions);

@@ -20,6 +20,7 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         Application.persistentDataPath = _saveFolder;
+        Application.systemLanguage = SystemLanguage.English;
         Host.Reset();
         Services.Ads.VideoReady = true;
         Services.Store.Paying = false;

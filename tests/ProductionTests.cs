@@ -24,10 +24,17 @@ public class ProductionTests : GameTest
     }
 
     [Fact]
-    public void NewGamePlaysItsTutorialToTheEnd()
+    public void NewGameShowsMoneyAndDiamondsAndPlaysItsTutorialToTheEnd()
     {
         Start();
-        Assert.Contains("points at " + Vehicle + "/Button_Settings", Run("screen"));
+        string screen = Run("screen");
+        Assert.Contains("Text_CurrentMoney = \"" + GameDataUtils.getUnitOnePointString(GameDataUtils._currentMoney, 1) + "\"", screen);
+        Assert.Contains("GemCount/Panel_Count/Text_Count = \"" + GameDataUtils._currentDiamond + "\"", screen);
+        Assert.Contains("Vehicle/Button_Settings/Text_Title = \"Vehicle\"", screen);
+        Assert.StartsWith("panels: UIMainFactory > GuidanceUICtrl", screen);
+        Assert.Contains("points at " + Vehicle + "/Button_Settings", screen);
+        Assert.True(GameDataUtils.IsinGuidance);
+        Assert.False(Host.FindPath("UIMainFactory/RandomEventSP").activeSelf);
         Run("click " + Vehicle + "/Button_Settings", "wait 1");
         Assert.Equal(Vector2.zero, Host.FindPath(Vehicle).GetComponent<RectTransform>().anchoredPosition);
         Assert.Contains("points at " + FirstVehicle, Run("screen"));

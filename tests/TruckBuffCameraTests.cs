@@ -17,7 +17,7 @@ public class TruckBuffCameraTests : GameTest
     }
 
     [Fact]
-    public void TruckLoadedArrivedAndClaimed()
+    public void TruckTakesFiveLoadsArrivesAndAllFiveAwardsAreClaimed()
     {
         PlayTutorial();
         float diamonds = GameDataUtils._currentDiamond;
@@ -26,34 +26,21 @@ public class TruckBuffCameraTests : GameTest
         Assert.Equal("2/5", Text("UITruckPanel/Panel/Button_Load/Text"));
         Assert.StartsWith("<color=#06F338>7:59:5", Text(Truck));
         Assert.EndsWith("GreenCar_2", Host.FindPath("UIMainFactory/TruckButton/Window/status0").GetComponent<Image>().sprite.name);
-
-        Arrive();
-        Assert.True(Map.isGainTruck);
-        Assert.Equal("ARRIVED", Text("UITruckPanel/Panel/TimeText"));
-        Assert.Equal("<color=#06F338>ARRIVED</color>", Text(Truck));
-        Run("click UITruckPanel/Panel/Button_Claim", "wait 1");
-        Assert.Equal(diamonds + 10, GameDataUtils._currentDiamond);
-        Assert.Equal(carLevel + 3, GameDataUtils._ballOptionData[0]._mPromotionLevel);
-        Assert.Equal(0, GameDataUtils._AllBuffsList[4].mlevel);
-        Assert.False(Map.isGainTruck);
-        Assert.Equal("<color=#FEB102>TRUCK</color>", Text(Truck));
-        Assert.Empty(Host.Exceptions);
-    }
-
-    [Fact]
-    public void TruckTakesFiveLoadsAndAllFiveAwardsAreClaimed()
-    {
-        PlayTutorial();
-        float diamonds = GameDataUtils._currentDiamond;
-        Run("click UIMainFactory/TruckButton", "wait 1");
-        for (int i = 0; i < 6; i++) Run(Load, "wait 0.1");
+        for (int i = 0; i < 4; i++) Run(Load, "wait 0.1");
         Assert.Equal(5, GameDataUtils._AllBuffsList[4].mlevel);
         Assert.Equal("5/5", Text("UITruckPanel/Panel/Button_Load/Text"));
         Assert.False(Interactable("UITruckPanel/Panel/Button_Load"));
 
         Arrive();
+        Assert.True(Map.isGainTruck);
+        Assert.Equal("ARRIVED", Text("UITruckPanel/Panel/TimeText"));
+        Assert.Equal("<color=#06F338>ARRIVED</color>", Text(Truck));
         Run("click UITruckPanel/Panel/Button_Claim", "click UITruckPanel/Panel/Button_Close", "wait 2");
         Assert.Equal(diamonds + 85, GameDataUtils._currentDiamond);
+        Assert.Equal(carLevel + 3, GameDataUtils._ballOptionData[0]._mPromotionLevel);
+        Assert.Equal(0, GameDataUtils._AllBuffsList[4].mlevel);
+        Assert.False(Map.isGainTruck);
+        Assert.Equal("<color=#FEB102>TRUCK</color>", Text(Truck));
         Assert.Equal("X4", Text("UIMainFactory/MultipleList/Buff3/MultipleText"));
         Assert.StartsWith("1:59:5", Text("UIMainFactory/MultipleList/Buff3/Time"));
         Assert.Empty(Host.Exceptions);

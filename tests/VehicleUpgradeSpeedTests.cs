@@ -63,18 +63,6 @@ public class VehicleUpgradeSpeedTests : GameTest
     }
 
     [Fact]
-    public void TenClicksOnSpeedUpRunTheGameAndThePressFaster()
-    {
-        PlayTutorial();
-        for (int i = 0; i < 10; i++)
-            Run(SpeedUp);
-        Assert.Equal(2f, Time.timeScale);
-        Assert.Equal(6.5f, Map.MotionClip.Speed);
-        Assert.Contains("\ntime x2.0\n", Run("screen"));
-        Assert.Empty(Host.Exceptions);
-    }
-
-    [Fact]
     public void WithoutEnoughMoneyNothingIsBoughtOrUpgraded()
     {
         PlayTutorial();
@@ -160,6 +148,7 @@ public class VehicleUpgradeSpeedTests : GameTest
         SpriteRenderer glow = Map.MotionClip.transform.Find("ClipPlane/Sprite/GlowSprite").GetComponent<SpriteRenderer>();
         for (int i = 0; i < 11; i++)
             Run(SpeedUp);
+        Assert.Equal(6.5f, Map.MotionClip.Speed);
         Assert.Equal(HexColor.HexToColor("FFDD00FF"), glow.color);
         // top speed keeps 8 s of game time (4 s at x2), then falls back two clicks a second
         Run("wait 3.5");

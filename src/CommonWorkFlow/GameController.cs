@@ -144,7 +144,7 @@ public class GameController : MonoBehaviour
         PanelManager.instance.OpenPanel<UIBattery>().OnShow();
     }
 
-    //the first commit's Dashboard button does nothing; only this opens it
+    //the HUD's Dashboard button does nothing; only this opens it
     public void OpenUIDashboard()
     {
         PanelManager.instance.OpenPanel<UIDashboard>().InitNeedleState();

@@ -22,7 +22,12 @@ namespace CommonWorkFlow
 
         private static Material GreyMaterial
         {
-            get { return _greyMaterial ?? (_greyMaterial = new Material(Shader.Find("UI/Grey"))); }
+            get
+            {
+                if (_greyMaterial == null)
+                    _greyMaterial = new Material(Shader.Find("UI/Grey"));
+                return _greyMaterial;
+            }
         }
 
         public static void OnImageGrey(Image image)
@@ -71,7 +76,9 @@ namespace CommonWorkFlow
 
         public static PPTextureManage getInstance()
         {
-            return _instance ?? (_instance = new PPTextureManage());
+            if (_instance == null)
+                _instance = new PPTextureManage();
+            return _instance;
         }
 
         public Sprite LoadAtlasSprite(string atlasPath, string spriteName)

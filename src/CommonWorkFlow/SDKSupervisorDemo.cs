@@ -64,7 +64,8 @@ public class SDKSupervisorDemo : MonoBehaviour
         }
         else if (!AdsAllowed)
         {
-            done?.Invoke();
+            if (done != null)
+                done();
         }
         else if (type == ADType.Custom)
         {
@@ -73,7 +74,8 @@ public class SDKSupervisorDemo : MonoBehaviour
         else
         {
             Services.Ads.ShowBanner();
-            done?.Invoke();
+            if (done != null)
+                done();
         }
     }
 
@@ -118,16 +120,16 @@ public class SDKSupervisorDemo : MonoBehaviour
 
     public void FBDataLevel(int level)
     {
-        Services.FB.LogAppEvent("fb_mobile_level_achieved", null, new Dictionary<string, object> { { "fb_level", level } });
+        Services.FB.LogAppEvent("fb_mobile_level_achieved", new Dictionary<string, object> { { "fb_level", level } });
     }
 
     public void FBDataUnlock(int level)
     {
-        Services.FB.LogAppEvent("fb_mobile_achievement_unlocked", null, new Dictionary<string, object> { { "fb_description", "Vehicle" + level } });
+        Services.FB.LogAppEvent("fb_mobile_achievement_unlocked", new Dictionary<string, object> { { "fb_description", "Vehicle" + level } });
     }
 
     public void FBDataTrutorial(int success)
     {
-        Services.FB.LogAppEvent("fb_mobile_tutorial_completion", null, new Dictionary<string, object> { { "fb_success", success } });
+        Services.FB.LogAppEvent("fb_mobile_tutorial_completion", new Dictionary<string, object> { { "fb_success", success } });
     }
 }

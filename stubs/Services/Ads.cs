@@ -8,7 +8,6 @@ namespace Services
         public static bool VideoReady = true;
         public static bool BannerShowing;
         public static float BannerHeight = 150;
-        public static int InterstitialsShown;
 
         // A ready video "plays" at once and grants its reward.
         public static void ShowRewardedVideo(Action onReward)
@@ -24,7 +23,6 @@ namespace Services
 
         public static void ShowInterstitial(Action done)
         {
-            InterstitialsShown++;
             ServiceLog.Record("Ads interstitial");
             done?.Invoke();
         }

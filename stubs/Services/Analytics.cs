@@ -12,11 +12,10 @@ namespace Services
 
     public static class FB
     {
-        // "FB <name>[ <value>][ key=value ...]"
-        public static void LogAppEvent(string name, float? value = null, Dictionary<string, object> parameters = null)
+        // "FB <name>[ key=value ...]"
+        public static void LogAppEvent(string name, Dictionary<string, object> parameters = null)
         {
             string line = "FB " + name;
-            if (value != null) line += " " + value.Value.ToString(CultureInfo.InvariantCulture);
             if (parameters != null) line += string.Concat(parameters.Select(p => " " + p.Key + "=" + System.Convert.ToString(p.Value, CultureInfo.InvariantCulture)));
             ServiceLog.Record(line);
         }

@@ -24,7 +24,6 @@ namespace UnityEngine
             return an || bn ? an && bn : ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public static implicit operator bool(Object o) => !(o is null) && !o._destroyed;
 
         // The game copies only GameObjects (prefabs).
         public static GameObject Instantiate(GameObject original) => Engine.Instantiate(original);

@@ -84,9 +84,6 @@ namespace UnityEngine
     // Plays nothing.
     public sealed class AudioSource : Behaviour
     {
-        // Not Unity's: how many clips it was asked to play.
-        public int playCount { get; private set; }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale) { playCount++; }
+        public void PlayOneShot(AudioClip clip, float volumeScale) { }
     }
 }

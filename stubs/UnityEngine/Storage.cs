@@ -2,6 +2,7 @@
 // stand-in, blank assets named after their path, text files under the output's Resources/, PlayerPrefs in a JSON file.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text.Json;
 
@@ -94,7 +95,13 @@ namespace UnityEngine
     {
         static string s_DataPath;
 
-        public static SystemLanguage systemLanguage = SystemLanguage.English;
+        // The machine's language (its two-letter culture name) where the game offers it, else English; tests may set it.
+        public static SystemLanguage systemLanguage = CultureInfo.CurrentUICulture.TwoLetterISOLanguageName switch
+        {
+            "zh" => SystemLanguage.Chinese, "fr" => SystemLanguage.French, "ja" => SystemLanguage.Japanese,
+            "de" => SystemLanguage.German, "ko" => SystemLanguage.Korean, "nl" => SystemLanguage.Dutch,
+            "ar" => SystemLanguage.Arabic, "ru" => SystemLanguage.Russian, _ => SystemLanguage.English
+        };
 
         // Settable here (tests use their own folder); default: env IDLEFACTORY_DATA, else LocalApplicationData/IdleFactory.
         public static string persistentDataPath

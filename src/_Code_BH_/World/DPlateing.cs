@@ -1,7 +1,7 @@
 using UnityEngine;
 
-// 圆板部件: the crusher disc. Its teeth turn around it; half products (NorProductsBall) that reach
-// them are marked and split once they fall to _DPlateingDivisionPoint (see ProductsBall.FixedUpdate).
+//圆板部件: the crusher disc. Its teeth turn around it; half products (NorProductsBall) that reach
+//them are marked and split once they fall to _DPlateingDivisionPoint (see ProductsBall.FixedUpdate).
 public class DPlateing : MonoBehaviour
 {
     //seconds for one turn (smaller is faster: the speed-up sets 0.1)

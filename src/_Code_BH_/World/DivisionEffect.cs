@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// 破壳动效: a pooled break effect; initRig shows it at a place, ReinitRig hides it.
+//破壳动效: a pooled break effect; initRig shows it at a place, ReinitRig hides it.
 public class DivisionEffect : MonoBehaviour
 {
     public void initRig(Vector3 pos)

@@ -1,8 +1,8 @@
 using UnityEngine;
 
-// 滚动镜头: the main panel's "DropImage". Its content "DropContent" scrolls through the tall factory:
-// a content position p (13665 at the bottom, 0 at the top) puts the camera at the height between
-// MovingCamera's bounds (0.8 .. 62). The player's dragging is MovingCamera's, on the same object.
+//滚动镜头: the main panel's "DropImage". Its content "DropContent" scrolls through the tall factory:
+//a content position p (13665 at the bottom, 0 at the top) puts the camera at the height between
+//MovingCamera's bounds (0.8 .. 62). The player's dragging is MovingCamera's, on the same object.
 public class DropCameraScroll : MonoBehaviour
 {
     public float mMaxContentPos = 13665f;

@@ -1,7 +1,7 @@
 using UnityEngine;
 
-// The main panel's "CoinAnimation": a few coins (type 0) or gems (type 1) fly from here to the
-// counter at end, one after another; when the last arrives the counter's effects play.
+//The main panel's "CoinAnimation": a few coins (type 0) or gems (type 1) fly from here to the
+//counter at end, one after another; when the last arrives the counter's effects play.
 public class GatherAnimationController : MonoBehaviour
 {
     public int mItemCount = 6;

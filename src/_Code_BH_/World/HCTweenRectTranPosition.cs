@@ -1,7 +1,7 @@
 using UnityEngine;
 
-// Slides a side panel of the main panel: PlayForward moves its anchoredPosition from "from" (out at
-// the right) to "to" (in view), PlayReverse back, each over duration seconds.
+//Slides a side panel of the main panel: PlayForward moves its anchoredPosition from "from" (out at
+//the right) to "to" (in view), PlayReverse back, each over duration seconds.
 public class HCTweenRectTranPosition : MonoBehaviour
 {
     public Vector2 from = new Vector2(1110f, 0f);

@@ -1,7 +1,7 @@
 using UnityEngine;
 
-// 适用于P系列专属配置: the random gift car. It crosses the view for a while (MapRoot.RandomOutSomeTime
-// hides it again); tapped, it gives a x4 (or, one time in four, x8) income buff.
+//适用于P系列专属配置: the random gift car. It crosses the view for a while (MapRoot.RandomOutSomeTime
+//hides it again); tapped, it gives a x4 (or, one time in four, x8) income buff.
 public class ProjectSpecific : MonoBehaviour
 {
     public float mMoveSpeed = 1.5f;

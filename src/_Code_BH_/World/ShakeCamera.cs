@@ -1,7 +1,7 @@
 using UnityEngine;
 
-// On the main camera: shake(n) jiggles it for a moment, then it is back where it was (moves made
-// meanwhile by others are kept).
+//On the main camera: shake(n) jiggles it for a moment, then it is back where it was (moves made
+//meanwhile by others are kept).
 public class ShakeCamera : MonoBehaviour
 {
     public float mShakeTime = 0.3f;

@@ -1,7 +1,7 @@
 using UnityEngine;
 
-// 警告弹球堵塞部件: two points where MapRoot counts piled products; ShowWarningEffect(i) shows the
-// warning sign of point i for a while.
+//警告弹球堵塞部件: two points where MapRoot counts piled products; ShowWarningEffect(i) shows the
+//warning sign of point i for a while.
 public class WarningLines : MonoBehaviour
 {
     public float mShowTime = 1.5f;

@@ -5,8 +5,8 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
-// The tutorial's pointer, one panel (PanelManager brings it to the top again); each OnShow retargets it. A click on the target
-// (which still does its own work) runs hasClick once, then the panel closes if it is still on top.
+//The tutorial's pointer, one panel (PanelManager brings it to the top again); each OnShow retargets it. A click on the target
+//(which still does its own work) runs hasClick once, then the panel closes if it is still on top.
 public class GuidanceUICtrl : BaseView
 {
     public Action hasClick;

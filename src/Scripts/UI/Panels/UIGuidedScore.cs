@@ -2,7 +2,7 @@ using CommonWorkFlow.UIBase;
 using UnityEngine;
 using UnityEngine.UI;
 
-// The rating prompt: rate (opens the store's review page, remembered in isHasGuidedScore) or close.
+//The rating prompt: rate (opens the store's review page, remembered in isHasGuidedScore) or close.
 public class UIGuidedScore : BaseView
 {
     private Text _title, _content, _rateText, _closeText;

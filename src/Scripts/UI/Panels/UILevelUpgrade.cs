@@ -2,7 +2,7 @@ using CommonWorkFlow;
 using CommonWorkFlow.UIBase;
 using UnityEngine.UI;
 
-// Ten levels of a vehicle at once: free by rewarded video, or for 10 diamonds; or close.
+//Ten levels of a vehicle at once: free by rewarded video, or for 10 diamonds; or close.
 public class UILevelUpgrade : BaseView
 {
     private Text _title, _worthText, _sellText, _freeText, _gemText;
@@ -41,7 +41,7 @@ public class UILevelUpgrade : BaseView
             ImageGrey.OnImageGrey(_gemBtn.image);
     }
 
-    // type 0: by video, 1: for 10 diamonds (MapRoot takes them).
+    //type 0: by video, 1: for 10 diamonds (MapRoot takes them).
     private void Upgrade(int type)
     {
         GameController._instance._mapRoot.FreetoUpgradeBall10Time(_index, _sell, _cost, type);

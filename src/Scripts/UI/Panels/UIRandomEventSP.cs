@@ -2,7 +2,7 @@ using CommonWorkFlow.UIBase;
 using UnityEngine;
 using UnityEngine.UI;
 
-// The random SP buff on offer: its text and icon; the button applies it (AddDefineBuff, DispatchBuff) and closes.
+//The random SP buff on offer: its text and icon; the button applies it (AddDefineBuff, DispatchBuff) and closes.
 public class UIRandomEventSP : BaseView
 {
     private Text _title, _content, _btnText;

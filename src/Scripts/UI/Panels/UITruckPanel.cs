@@ -3,8 +3,8 @@ using CommonWorkFlow.UIBase;
 using UnityEngine;
 using UnityEngine.UI;
 
-// The truck: each load (a rewarded video) unmasks the next award (as many loads as awards) and starts or continues the 8-hour trip;
-// once it has arrived (isGainTruck), claim grants the unmasked awards and empties the truck.
+//The truck: each load (a rewarded video) unmasks the next award (as many loads as awards) and starts or continues the 8-hour trip;
+//once it has arrived (isGainTruck), claim grants the unmasked awards and empties the truck.
 public class UITruckPanel : BaseView
 {
     private TruckAwardItem[] _awards;
@@ -54,7 +54,7 @@ public class UITruckPanel : BaseView
         _claimBtn.gameObject.SetActive(_mapRoot.isGainTruck);
     }
 
-    // Awards up to the truck's level are unmasked.
+    //Awards up to the truck's level are unmasked.
     private void UpdateAwards()
     {
         for (int i = 0; i < _awards.Length; i++)

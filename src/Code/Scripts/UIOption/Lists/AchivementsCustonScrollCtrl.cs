@@ -1,6 +1,6 @@
 using CommonWorkFlow;
 
-// The achievements: one UIAchievementItem per GameDataUtils._achievementsData row.
+//The achievements: one UIAchievementItem per GameDataUtils._achievementsData row.
 public class AchivementsCustonScrollCtrl : BaseController<AchievementOptionData>
 {
     protected override void Awake()

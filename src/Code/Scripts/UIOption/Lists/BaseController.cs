@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-// A scrolling list: one row per entry under "Viewport/Content"; keeps the entries it shows.
+//A scrolling list: one row per entry under "Viewport/Content"; keeps the entries it shows.
 public abstract class BaseController<T> : MonoBehaviour
 {
     protected List<T> _items = new List<T>();
@@ -19,7 +19,7 @@ public abstract class BaseController<T> : MonoBehaviour
         _content.anchoredPosition = Vector2.zero;
     }
 
-    // Row i (an R made under the content when first needed) shows entry i through show.
+    //Row i (an R made under the content when first needed) shows entry i through show.
     protected void Refresh<R>(List<T> data, Action<R, int> show) where R : Component
     {
         _items.Clear();

@@ -1,6 +1,6 @@
 using CommonWorkFlow;
 
-// The permanent boosts (CashX4, CashX8, CashX16, CashX32): one UIBoostOptionItem per GameDataUtils._BoostOptionData row.
+//The permanent boosts (CashX4, CashX8, CashX16, CashX32): one UIBoostOptionItem per GameDataUtils._BoostOptionData row.
 public class BoostCustonScrollCtrl : BaseController<OptionData>
 {
     protected override void Awake()

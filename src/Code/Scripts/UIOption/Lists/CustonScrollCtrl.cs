@@ -1,7 +1,7 @@
 using CommonWorkFlow;
 using UnityEngine.UI;
 
-// The vehicle list: one UIBallOptionItem per GameDataUtils._ballOptionData row.
+//The vehicle list: one UIBallOptionItem per GameDataUtils._ballOptionData row.
 public class CustonScrollCtrl : BaseController<OptionData>
 {
     protected override void Awake()
@@ -16,7 +16,7 @@ public class CustonScrollCtrl : BaseController<OptionData>
         Refresh<UIBallOptionItem>(GameDataUtils._ballOptionData, (row, i) => row.UpdateContent(_items[i]));
     }
 
-    // The tutorial points at the first vehicle's button.
+    //The tutorial points at the first vehicle's button.
     public Image GetGuidanceImage()
     {
         return ((UIBallOptionItem)_rows[0]).ButtonImage;

@@ -1,7 +1,7 @@
 using CommonWorkFlow;
 
-// The machine upgrades: one UIPartsOptionItem per GameDataUtils._PartsOptionData row; MapRoot marks the part
-// that a video may upgrade for free ("AddAppointBallData") and clears it ("DeleteAppointBallData").
+//The machine upgrades: one UIPartsOptionItem per GameDataUtils._PartsOptionData row; MapRoot marks the part
+//that a video may upgrade for free ("AddAppointBallData") and clears it ("DeleteAppointBallData").
 public class PatrsCustonScrollCtrl : BaseController<OptionData>
 {
     protected override void Awake()

@@ -1,6 +1,6 @@
 using CommonWorkFlow;
 
-// The settings list: one UISettingsOptionItem per GameDataUtils._SettingsOptionData row.
+//The settings list: one UISettingsOptionItem per GameDataUtils._SettingsOptionData row.
 public class SettingsCustonScrollCtrl : BaseController<OptionData>
 {
     protected override void Awake()

@@ -1,6 +1,6 @@
 using CommonWorkFlow;
 
-// The shop: one UIShopOptionItem per GameDataUtils._ShopOptionData row.
+//The shop: one UIShopOptionItem per GameDataUtils._ShopOptionData row.
 public class ShopCustonScrollCtrl : BaseController<OptionData>
 {
     protected override void Awake()

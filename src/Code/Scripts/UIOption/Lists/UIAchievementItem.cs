@@ -2,8 +2,8 @@ using CommonWorkFlow;
 using UnityEngine;
 using UnityEngine.UI;
 
-// An achievement row: name, progress towards the level's target, the level's diamonds and a gather button
-// (while canGather); MAX at the last level.
+//An achievement row: name, progress towards the level's target, the level's diamonds and a gather button
+//(while canGather); MAX at the last level.
 public class UIAchievementItem : MonoBehaviour
 {
     private Text _name, _progress, _reward, _btnText;
@@ -67,7 +67,7 @@ public class UIAchievementItem : MonoBehaviour
         }
     }
 
-    // The level's diamonds, then the next level's target.
+    //The level's diamonds, then the next level's target.
     private void OnGather()
     {
         var current = GameDataUtils._currentAchievementsDatas[_index];

@@ -1,8 +1,8 @@
 using CommonWorkFlow;
 using UnityEngine.UI;
 
-// A vehicle row: name, worth per piece, price on the button (lock or level-up tips); greyed while unaffordable.
-// Pressing buys or upgrades the vehicle (held, again and again).
+//A vehicle row: name, worth per piece, price on the button (lock or level-up tips); greyed while unaffordable.
+//Pressing buys or upgrades the vehicle (held, again and again).
 public class UIBallOptionItem : UIOptionItem
 {
     public Image ButtonImage

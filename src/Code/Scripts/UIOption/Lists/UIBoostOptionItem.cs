@@ -1,7 +1,7 @@
 using CommonWorkFlow;
 using UnityEngine.EventSystems;
 
-// A boost row: bought with diamonds (_mlebelBtntext of them) for a permanent income multiplier; greyed while diamonds are short.
+//A boost row: bought with diamonds (_mlebelBtntext of them) for a permanent income multiplier; greyed while diamonds are short.
 public class UIBoostOptionItem : UIOptionItem
 {
     public override void UpdateContent(OptionData item)

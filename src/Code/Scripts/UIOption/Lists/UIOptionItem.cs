@@ -3,8 +3,8 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
-// A list row: a name, a second label, an icon and a button (text and tips image). Pressing the button runs
-// UpgradesEvent and, held, repeats it; a click runs OnBtnClick.
+//A list row: a name, a second label, an icon and a button (text and tips image). Pressing the button runs
+//UpgradesEvent and, held, repeats it; a click runs OnBtnClick.
 public abstract class UIOptionItem : MonoBehaviour
 {
     protected OptionData _CurrentItem;
@@ -83,7 +83,7 @@ public abstract class UIOptionItem : MonoBehaviour
     {
     }
 
-    // Held from now: the first repeat after 0.4 s, then every 0.1 s (0.05 s after 2 s).
+    //Held from now: the first repeat after 0.4 s, then every 0.1 s (0.05 s after 2 s).
     protected void TimeCounter()
     {
         _nextRepeat = 0.4f;
