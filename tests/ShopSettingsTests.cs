@@ -41,6 +41,7 @@ public class ShopSettingsTests : GameTest
         SDKSupervisorDemo._ins.ShowADS(ADType.Custom, 0, null);
         SDKSupervisorDemo._ins.ShowADS(ADType.Banner, 0, null);
         Assert.DoesNotContain("Ads", Run("log"));
+        Assert.False(Services.Ads.BannerShowing);
 
         float before = GameDataUtils._currentDiamond;
         string income = GameDataUtils.getUnitOnePointString(GameController._instance.caculateUnLuckType() * 7200, 1);
