@@ -1,5 +1,6 @@
 // Starts the game as the host does, each test in its own save folder, one test at a time.
 using System;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using UnityEngine;
@@ -21,6 +22,7 @@ public abstract class GameTest : IDisposable
     {
         Application.persistentDataPath = _saveFolder;
         Application.systemLanguage = SystemLanguage.English;
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         Host.Reset();
         Services.Ads.VideoReady = true;
         Services.Store.Paying = false;
