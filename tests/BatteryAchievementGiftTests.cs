@@ -41,6 +41,11 @@ public class BatteryAchievementGiftTests : GameTest
         PlayTutorial();
         Run("click UIMainFactory/Battery", "wait 1", "click " + Battery, "wait 1");
         Assert.StartsWith("Gems reset in 6:59:", Text("UIBattery/Panel/Center/DiamondTime/DiamondTimeText"));
+        // run out with profit left: the first hour's diamonds, given already, aren't given again
+        float diamonds = GameDataUtils._currentDiamond;
+        GameDataUtils._BatteryCD = 2;
+        Run("wait 3", "click " + Battery, "wait 1");
+        Assert.Equal(diamonds, GameDataUtils._currentDiamond);
         GameDataUtils._AllBuffsList[2].duration = 1;
         GameDataUtils._BatteryCD = 2;
         Run("wait 3");

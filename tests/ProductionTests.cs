@@ -151,4 +151,19 @@ public class ProductionTests : GameTest
         Assert.Equal(GameDataUtils._currentBallDatas[0].WorthBase * multiple, GameDataUtils._collectMoney);
         Assert.Empty(Host.Exceptions);
     }
+
+    // a piece that falls out below y -5 pays nothing; the break effects come from the pool
+    [Fact]
+    public void AFallenPiecePaysNothingAndThePoolHandsOutEffects()
+    {
+        Start();
+        ProductsBall piece = PoolManager._ins.DequeueProductForPool(ProductsBallType.Smaller, new Vector3(0f, -6f, 0f), false);
+        piece.SetDataAndSpriteSm(GameDataUtils._currentBallDatas[0]);
+        Run("wait 1");
+        Assert.Equal(0, GameDataUtils._collectMoney);
+        DivisionEffect effect = PoolManager._ins.DequeueEffectForPool(1, Vector3.up);
+        Assert.True(effect.gameObject.activeSelf);
+        Assert.Equal(Vector3.up, effect.transform.position);
+        Assert.Empty(Host.Exceptions);
+    }
 }

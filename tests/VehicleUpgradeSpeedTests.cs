@@ -80,6 +80,12 @@ public class VehicleUpgradeSpeedTests : GameTest
         Assert.Contains(Ball + "0/Button (not interactable)", screen);
         Money(_currentBallDatas[0].CostBase);
         Assert.True(Host.FindPath(Tabs + "Vehicle/ICON_Exclamation").activeSelf);
+        // exactly the price is enough
+        Run("click " + Ball + "0/Button");
+        Money(_currentPartDatas[1].CostBase);
+        Run("click " + Part + "1/Button");
+        Assert.Equal(0, _currentMoney);
+        Assert.Equal(1, Level(1));
     }
 
     [Fact]

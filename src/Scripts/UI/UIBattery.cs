@@ -207,14 +207,11 @@ public class UIBattery : BaseView
         {
             for (int i = 0; i < diamondAnim.Length; i++)
             {
-                GameDataUtils._currentDiamond += diamondCount[i];
                 diamondAnim[i].gameObject.SetActive(false);
             }
         }
         else if (GameDataUtils._BatteryDiamondIndex >= 4)
         {
-            GameDataUtils._currentDiamond += diamondCount[0];
-            GameDataUtils._currentDiamond += diamondCount[1];
             diamondAnim[0].gameObject.SetActive(false);
             diamondAnim[1].gameObject.SetActive(false);
 
@@ -225,7 +222,6 @@ public class UIBattery : BaseView
         }
         else if (GameDataUtils._BatteryDiamondIndex >= 1)
         {
-            GameDataUtils._currentDiamond += diamondCount[0];
             diamondAnim[0].gameObject.SetActive(false);
             diamondAnim[1].gameObject.SetActive(true);
             diamondAnim[2].gameObject.SetActive(true);

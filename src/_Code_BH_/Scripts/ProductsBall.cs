@@ -126,6 +126,7 @@ public class ProductsBall : MonoBehaviour
             if (transform.position.y <= -5f)
             {
                 isBallFallOut();
+                return;
             }
 
             if (_productsBallType == ProductsBallType.Bingger)

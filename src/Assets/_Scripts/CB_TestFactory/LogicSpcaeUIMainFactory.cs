@@ -519,7 +519,7 @@ public class UIMainFactory : BaseView {
     }
     public  void UpdateTextMoney(string str, CEventObj cobj) {
         if (isLevelMode)
-            _currentMoney.text = GameDataUtils.getUnitSpaceString(GameDataUtils._currentMoney, 5);
+            _currentMoney2.text = "$" + GameDataUtils.getUnitSpaceString(GameDataUtils._currentMoney, 5);
         else {
             _currentMoney.text = GameDataUtils.getUnitOnePointString(GameDataUtils._currentMoney, 1);
             _collectMoney.text = GameDataUtils.getUnitOnePointString(GameDataUtils._collectMoney, 2);

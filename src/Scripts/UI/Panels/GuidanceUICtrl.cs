@@ -12,6 +12,8 @@ public class GuidanceUICtrl : BaseView
     public Action hasClick;
     private Image _target;
     private Transform _finger;
+    private EventTrigger _trigger;
+    private EventTrigger.Entry _click;
 
     //what it points at (the host's screen shows it)
     public Image Target
@@ -26,10 +28,14 @@ public class GuidanceUICtrl : BaseView
 
     public void OnShow(Image target)
     {
+        if (_trigger != null)
+            _trigger.triggers.Remove(_click);
         hasClick = null;
         _target = target;
         _finger.position = target.transform.position;
         GameController._instance.AddEventTrigger(target.transform, EventTriggerType.PointerClick, (BaseEventData data) => OnTargetClick(target));
+        _trigger = target.GetComponent<EventTrigger>();
+        _click = _trigger.triggers[_trigger.triggers.Count - 1];
     }
 
     private void OnTargetClick(Image target)

@@ -123,6 +123,7 @@ namespace CommonWorkFlow
         public void InitPool()
         {
             CreateBallinPool();
+            CreateEffectsInPool();
         }
 
         /// <summary>

@@ -19,7 +19,7 @@ public abstract class BaseController<T> : MonoBehaviour
         _content.anchoredPosition = Vector2.zero;
     }
 
-    //Row i (an R made under the content when first needed) shows entry i through show.
+    //Row i (an R made from its prefab UI/<R> under the content when first needed) shows entry i through show.
     protected void Refresh<R>(List<T> data, Action<R, int> show) where R : Component
     {
         _items.Clear();
@@ -28,9 +28,10 @@ public abstract class BaseController<T> : MonoBehaviour
         {
             if (i == _rows.Count)
             {
-                GameObject row = new GameObject(typeof(R).Name + i);
+                GameObject row = Instantiate(Resources.Load<GameObject>("UI/" + typeof(R).Name));
+                row.name = typeof(R).Name + i;
                 row.transform.SetParent(_content, false);
-                _rows.Add(row.AddComponent<R>());
+                _rows.Add(row.GetComponent<R>());
             }
             show((R)_rows[i], i);
         }

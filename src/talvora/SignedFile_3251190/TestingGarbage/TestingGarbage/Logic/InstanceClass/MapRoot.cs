@@ -406,7 +406,7 @@ public class MapRoot : MonoBehaviour
         //Has money？
         var tempOption = GameDataUtils._ballOptionData[indexItemID];
         var tempData   = GameDataUtils._currentBallDatas[indexItemID];
-        if (GameDataUtils._currentMoney - tempData.CostBase <= 0)
+        if (GameDataUtils._currentMoney - tempData.CostBase < 0)
         {
             //缺钱 这是要吧UnLockProduction 中设置的红条和按下按钮给消除
             UnLockProduction();
@@ -591,7 +591,7 @@ public class MapRoot : MonoBehaviour
             var TempOption = GameDataUtils._PartsOptionData[i];
             var tempPrice  = GameDataUtils._currentPartDatas[i];
             var tempWorld  = GameDataUtils._worldPartsDatas[i];
-            if (GameDataUtils._currentMoney >= tempPrice.CostBase)
+            if (GameDataUtils._currentMoney >= tempPrice.CostBase && TempOption._mPromotionLevel < tempWorld.LvMax)
             {
                 TempOption.isNeedGery    = false;
                 UpgradeExclamationEventObj.iShow = true;
@@ -605,7 +605,6 @@ public class MapRoot : MonoBehaviour
             {
                 TempOption.isMAX      = true;
                 TempOption.isNeedGery = true;
-                UpgradeExclamationEventObj.iShow = false;
             }
 
             GameDataUtils._PartsOptionData[i] = TempOption;
@@ -623,13 +622,9 @@ public class MapRoot : MonoBehaviour
             var TempOption = GameDataUtils._PartsOptionData[i];
             var tempPrice  = GameDataUtils._currentPartDatas[i];
             var tempWorld  = GameDataUtils._worldPartsDatas[i];
-            if (GameDataUtils._currentMoney >= tempPrice.CostBase)
+            if (GameDataUtils._currentMoney >= tempPrice.CostBase && TempOption._mPromotionLevel < tempWorld.LvMax)
             {
                 UpgradeExclamationEventObj.iShow = true;
-            }
-            if (TempOption._mPromotionLevel >= tempWorld.LvMax)
-            {
-                UpgradeExclamationEventObj.iShow = false;
             }
             
         }
@@ -652,7 +647,7 @@ public class MapRoot : MonoBehaviour
         //Has money？
         var tempOption = GameDataUtils._PartsOptionData[indexItemID];
         var tempData   = GameDataUtils._currentPartDatas[indexItemID];
-        if (!isVedio && GameDataUtils._currentMoney - tempData.CostBase <= 0)
+        if (!isVedio && GameDataUtils._currentMoney - tempData.CostBase < 0)
         {
             //缺钱 这是要吧UnLockProduction 中设置的红条和按下按钮给消除
             UnLockParts();
@@ -729,7 +724,7 @@ public class MapRoot : MonoBehaviour
     {
         var tempOption = GameDataUtils._PartsOptionData[indexItemID];
         var tempData   = GameDataUtils._currentPartDatas[indexItemID];
-        if ( GameDataUtils._currentMoney - tempData.CostBase <= 0)
+        if ( GameDataUtils._currentMoney - tempData.CostBase < 0)
         {
             return false;
         }
