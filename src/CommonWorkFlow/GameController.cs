@@ -74,20 +74,21 @@ public class GameController : MonoBehaviour
 
     #region events and data
 
-    public void AddEventTrigger(Transform target, EventTriggerType type, Callback<BaseEventData> callback)
+    public EventTrigger.Entry AddEventTrigger(Transform target, EventTriggerType type, Callback<BaseEventData> callback)
     {
         EventTrigger trigger = target.GetComponent<EventTrigger>();
         if (trigger == null)
             trigger = target.gameObject.AddComponent<EventTrigger>();
-        AddEventTrigger(trigger, type, callback);
+        return AddEventTrigger(trigger, type, callback);
     }
 
-    public void AddEventTrigger(EventTrigger trigger, EventTriggerType type, Callback<BaseEventData> callback)
+    public EventTrigger.Entry AddEventTrigger(EventTrigger trigger, EventTriggerType type, Callback<BaseEventData> callback)
     {
         EventTrigger.Entry entry = new EventTrigger.Entry();
         entry.eventID = type;
         entry.callback.AddListener(data => callback(data));
         trigger.triggers.Add(entry);
+        return entry;
     }
 
     public void RemoveEventTrigger(EventTrigger trigger)

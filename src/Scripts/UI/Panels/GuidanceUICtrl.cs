@@ -33,9 +33,8 @@ public class GuidanceUICtrl : BaseView
         hasClick = null;
         _target = target;
         _finger.position = target.transform.position;
-        GameController._instance.AddEventTrigger(target.transform, EventTriggerType.PointerClick, (BaseEventData data) => OnTargetClick(target));
+        _click = GameController._instance.AddEventTrigger(target.transform, EventTriggerType.PointerClick, (BaseEventData data) => OnTargetClick(target));
         _trigger = target.GetComponent<EventTrigger>();
-        _click = _trigger.triggers[_trigger.triggers.Count - 1];
     }
 
     private void OnTargetClick(Image target)
