@@ -1,4 +1,4 @@
-// Jobs 4, 5 and 18: the gather panel, the offline gather and the save.
+// The gather panel, the offline gather and the save.
 using System.Numerics;
 using System.Text.Json.Nodes;
 using CommonWorkFlow.SoundManager;

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static GameDataUtils;
 
-// Jobs 6, 7, 8: vehicles, machine upgrades, speed up.
+// Vehicles, machine upgrades, speed up.
 public class VehicleUpgradeSpeedTests : GameTest
 {
     const string Ball = Tabs + "Vehicle/Panel_Settings/Viewport/Content/UIBallOptionItem";
