@@ -6,7 +6,6 @@ using UnityEngine.UI;
 
 public class UISettingsOptionItem : UIOptionItem
 {
-    private static System.Action<int> dd;
     protected override void Awake()
 	{
 		base.Awake();

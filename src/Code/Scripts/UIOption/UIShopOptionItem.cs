@@ -7,9 +7,6 @@ using UnityEngine.UI;
 
 public class UIShopOptionItem : UIOptionItem
 {
-	private static Dictionary<string, int> df;
-
-	private static System.Action<int> dg;
 	protected override void Awake()
 	{
 		base.Awake();
