@@ -512,14 +512,10 @@ public class MapRoot : MonoBehaviour
         {
             _freetoUpgradeCount++;
             var tempData = GameDataUtils._currentBallDatas[indexItemID];
-            BigInteger UPSellPrice = new BigInteger(0);
-            BigInteger UPCostPrice = new BigInteger(0);
-            
-            
-            UPSellPrice  =
+            BigInteger UPSellPrice =
                 GameDataUtils.MultiplyBigInteger(tempData.WorthBase,
                     new BigInteger((int) GameDataUtils._worldBallDatas[indexItemID].WorthFactor));
-            UPCostPrice = GameDataUtils.MultiplyBigInteger(tempData.CostBase,
+            BigInteger UPCostPrice = GameDataUtils.MultiplyBigInteger(tempData.CostBase,
                 new BigInteger((int) GameDataUtils._worldBallDatas[indexItemID].CostFactor));
             for (int i = 0; i < 9; i++)
             {
@@ -880,7 +876,7 @@ public class MapRoot : MonoBehaviour
             _motionClip.SetColorYellow();
             if (!isTopSpeed)
             {
-                topSpeedTime = TimeHelper.ConvertDateTimeInt((System.DateTime.Now));
+                topSpeedTime = TimeHelper.ConvertDateTimeInt(DateTime.Now);
                 isTopSpeed = true;
             }
             _mScheduler.Schedule(CountTimeToColdDown, GameDataUtils._accelerate._MaxKeepTime, "CountTimeToColdDown");
@@ -915,7 +911,7 @@ public class MapRoot : MonoBehaviour
     {
         isTopSpeed = false;
         GameDataUtils._achievementBuriedPoint._BoostTime = 
-            GameDataUtils._achievementBuriedPoint._BoostTime + (BigInteger) (TimeHelper.ConvertDateTimeInt((System.DateTime.Now)) - topSpeedTime);
+            GameDataUtils._achievementBuriedPoint._BoostTime + (TimeHelper.ConvertDateTimeInt(DateTime.Now) - topSpeedTime);
         if (!GameDataUtils.isHasGuidedScore)
         {
             GameDataUtils.CountTimeToColdDownTime++;
@@ -1270,7 +1266,7 @@ public class MapRoot : MonoBehaviour
     private void LoopGameGiftTime()
     {
         int  seconds = (DateTime.Now.Hour * 3600) + (DateTime.Now.Minute * 60) + DateTime.Now.Second;
-        gameGiftTimeValue = 1f-(float)seconds / 86399f;
+        gameGiftTimeValue = 1f-seconds / 86399f;
         gameGiftTime = (23 - DateTime.Now.Hour) + ":" + (59 - DateTime.Now.Minute) + ":" + (59 - DateTime.Now.Second);
         string ID = "" + DateTime.Now.Year + "" + DateTime.Now.Month + "" + DateTime.Now.Day;
 
@@ -1494,7 +1490,7 @@ public class MapRoot : MonoBehaviour
             return;
         }
         //正常升级
-        GameDataUtils._currentLevelMaxExp = GameDataUtils.MultiplyBigInteger(GameDataUtils._currentLevelMaxExp,(BigInteger) 1350);
+        GameDataUtils._currentLevelMaxExp = GameDataUtils.MultiplyBigInteger(GameDataUtils._currentLevelMaxExp, 1350);
         GameDataUtils._currentLevel++;
         GameDataUtils._currentExp = 0;
         GameDataUtils.unitlength = GameDataUtils.getBigIntegerIndex(GameDataUtils._currentLevelMaxExp);

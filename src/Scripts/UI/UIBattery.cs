@@ -73,8 +73,7 @@ public class UIBattery : BaseView
     public void OnShow()
     {
         _lebel.text = GameDataUtils.GetUnitLanguageStr("Profit");
-        string tst = GameDataUtils.GetUnitLanguageStr("UIDashboard_1");
-        timeStr = tst.Split('$');
+        timeStr = GameDataUtils.GetUnitLanguageStr("UIDashboard_1").Split('$');
 
         fillAmountImage.fillAmount = 0;
         UpdateDiamondPosition();

@@ -89,7 +89,7 @@ public class UIMainFactory : BaseView {
         randomEventSPFill = randomEventSPtrans.Find("ImageFor").GetComponent<Image>();
         randomEventSPBuffImage = randomEventSPtrans.Find("itemImage").GetComponent<Image>();
 
-        DropCtrl = transform.transform.Find("DropImage").GetComponent<DropCameraScroll>();
+        DropCtrl = transform.Find("DropImage").GetComponent<DropCameraScroll>();
         _mapRoot.DropCtrl = DropCtrl;
         uiAchievementAnim = transform.Find("Achievements").GetComponent<Animation>();
         uiDashboardAnim = transform.Find("Dashboard").GetComponent<Animation>();
@@ -613,7 +613,7 @@ public class UIMainFactory : BaseView {
         if (isLevelMode) {
             tempCurrentExp = GameDataUtils.getIntByUnit(GameDataUtils._currentExp, GameDataUtils.unitlength);
             tempCurrentMaxExp = GameDataUtils.getIntByUnit(GameDataUtils._currentLevelMaxExp, GameDataUtils.unitlength);
-            tempfill = (float)tempCurrentExp / (float)tempCurrentMaxExp;
+            tempfill = (float)tempCurrentExp / tempCurrentMaxExp;
             Debug.LogError("GameDataUtils._currentExp "+ GameDataUtils._currentExp+ "  tempCurrentExp  "+ tempCurrentExp + " tempCurrentMaxExp "+ tempCurrentMaxExp +"    GameDataUtils.unitlength "+ GameDataUtils.unitlength);
             _FillImage.fillAmount = tempfill;
            

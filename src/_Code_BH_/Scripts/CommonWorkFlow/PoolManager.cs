@@ -152,7 +152,7 @@ namespace CommonWorkFlow
         //实例化 破壳动效 
         DivisionEffect InstanceEffect(GameObject obj)
         {
-            GameObject go = Instantiate(obj) as GameObject;
+            GameObject go = Instantiate(obj);
 
             go.transform.SetParent(_worldBallList);
 
@@ -265,7 +265,7 @@ namespace CommonWorkFlow
         //实例化零件
         ProductsBall InstanceBallInType(GameObject obj)
         {
-            GameObject go = Instantiate(obj) as GameObject;
+            GameObject go = Instantiate(obj);
 
             go.transform.SetParent(_worldBallList);
 
@@ -285,9 +285,7 @@ namespace CommonWorkFlow
         /// <returns></returns>
         public ProductsBall DequeueProductForPool(ProductsBallType type, Vector3 pos, bool isRandom = true)
         {
-            ProductsBall project = null;
-
-            project = DequeueInProducts(type);
+            ProductsBall project = DequeueInProducts(type);
 
             if (isRandom)
             {
