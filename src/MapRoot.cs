@@ -336,8 +336,8 @@ public class MapRoot : MonoBehaviour
         int warningCount1 = 0;
         for (int i = 0; i < _poolManager.CurrentBallsInWorld0.Count; i++)
         {
-            var TempObj0 = _poolManager.CurrentBallsInWorld0[i].transform.position;
-            if ((TempObj0.y <= +10) && Vector3.Distance(_warningLines.MWarningPoint0, TempObj0) < 1)
+            var pos0 = _poolManager.CurrentBallsInWorld0[i].transform.position;
+            if ((pos0.y <= +10) && Vector3.Distance(_warningLines.MWarningPoint0, pos0) < 1)
             {
                 warningCount0++;
             }
@@ -345,8 +345,8 @@ public class MapRoot : MonoBehaviour
 
         for (int i = 0; i < _poolManager.CurrentBallsInWorld1.Count; i++)
         {
-            var TempObj1 = _poolManager.CurrentBallsInWorld1[i].transform.position;
-            if ((TempObj1.y <= +2.85f) && Vector3.Distance(_warningLines.MWarningPoint1, TempObj1) < 0.75f)
+            var pos1 = _poolManager.CurrentBallsInWorld1[i].transform.position;
+            if ((pos1.y <= +2.85f) && Vector3.Distance(_warningLines.MWarningPoint1, pos1) < 0.75f)
             {
                 warningCount1++;
             }
@@ -1497,7 +1497,7 @@ public class MapRoot : MonoBehaviour
 
         
        
-      GameController._instance.OpenUIGather(GameController._instance.caculateUnLuckType() * 550,true);
+      GameController._instance.OpenUIGather(GameController._instance.CalculateIncomePerSecond() * 550,true);
     }
     
     #region

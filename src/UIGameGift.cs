@@ -92,8 +92,8 @@ public class UIGameGift : BaseView
             {
                 GameController._instance._mapRoot.GameAnalyticsRecord("PaySuccess");
                 GameDataUtils._currentDiamond += _giftInfo.GemNumb;
-                BigInteger gatherValue = GameController._instance.caculateUnLuckType();
-                gatherValue = gatherValue * (BigInteger)(_giftInfo.FastCash * 24 * 60 * 60);
+                BigInteger gatherValue = GameController._instance.CalculateIncomePerSecond();
+                gatherValue = gatherValue * (_giftInfo.FastCash * 24 * 60 * 60);
                 GameController._instance.OpenUIGather(gatherValue);
                 GameController._instance._mapRoot.AddDefineBuff("BoostX" + (_giftInfo.Boost));
                 GameDataUtils.hasGoneGift = true;

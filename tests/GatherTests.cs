@@ -63,7 +63,7 @@ public class GatherTests : GameTest
         Map.AddDefineBuff("4Multi");
         long buff = GameDataUtils._AllBuffsList[0].duration;
         RestartAfter(100);
-        BigInteger sum = GameController._instance.caculateUnLuckType() * GameDataUtils.timeD_value;
+        BigInteger sum = GameController._instance.CalculateIncomePerSecond() * GameDataUtils.timeD_value;
         Assert.InRange(GameDataUtils.timeD_value, 100, 102);
         Assert.Equal(buff - GameDataUtils.timeD_value - 4, GameDataUtils._AllBuffsList[0].duration); //less the time away and the host's 3.1 s start (ticks at 0, 1, 2 and 3 s)
         Assert.StartsWith("panels: UIMainFactory > UIGather", Run("wait 2", "screen"));
@@ -135,7 +135,7 @@ public class GatherTests : GameTest
     {
         PlayTutorial();
         RestartAfter(3); //a few seconds away are enough
-        BigInteger sum = GameController._instance.caculateUnLuckType() * GameDataUtils.timeD_value;
+        BigInteger sum = GameController._instance.CalculateIncomePerSecond() * GameDataUtils.timeD_value;
         BigInteger money = GameDataUtils._currentMoney;
         Run("wait 2", "click " + Double, "wait 2");
         Assert.Equal(GameDataUtils.GetUnitLanguageStr("UIGather_2"), Text(Panel + "/Text"));

@@ -44,7 +44,7 @@ public class ShopSettingsTests : GameTest
         Assert.False(Services.Ads.BannerShowing);
 
         float before = GameDataUtils._currentDiamond;
-        string income = GameDataUtils.getUnitOnePointString(GameController._instance.caculateUnLuckType() * 7200, 1);
+        string income = GameDataUtils.getUnitOnePointString(GameController._instance.CalculateIncomePerSecond() * 7200, 1);
         ShopRow(2).OnBtnClick();
         Run("wait 1");
         Assert.Empty(Host.Exceptions);

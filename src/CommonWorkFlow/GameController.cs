@@ -34,7 +34,7 @@ public class GameController : MonoBehaviour
         if (_hasSave)
         {
             _mapRoot.ReduceAllBuffTime();
-            BigInteger income = caculateUnLuckType();
+            BigInteger income = CalculateIncomePerSecond();
             //any time away, as ReduceAllBuffTime counts it
             if (GameDataUtils.timeD_value > 0 && income > 0 && !GameDataUtils.IsinGuidance)
                 OpenUIGather(income * GameDataUtils.timeD_value, false);
@@ -103,7 +103,7 @@ public class GameController : MonoBehaviour
     }
 
     //the factory's income per second: 9 pieces of each unlocked vehicle per output interval
-    public BigInteger caculateUnLuckType()
+    public BigInteger CalculateIncomePerSecond()
     {
         BigInteger worth = 0;
         for (int i = 0; i < GameDataUtils._ballOptionData.Count; i++)

@@ -153,8 +153,8 @@ public class UIShopOptionItem : UIOptionItem
 						GameDataUtils._currentDiamond += 100;
 						CommonFlowEventMonitor._ins.DispatchDBEvent("UpGentext");
 
-						BigInteger randNum=GameController._instance.caculateUnLuckType()* 7200;
-						GameController._instance.OpenUIGather(randNum);
+						BigInteger fastCash=GameController._instance.CalculateIncomePerSecond()* 7200;
+						GameController._instance.OpenUIGather(fastCash);
 
 						GameDataUtils.SpecitalBuy = true;
 
