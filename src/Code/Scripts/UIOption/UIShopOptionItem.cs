@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using CommonWorkFlow;
 using UnityEngine;
 using UnityEngine.EventSystems;
